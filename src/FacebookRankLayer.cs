@@ -1,0 +1,43 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Collections;
+using System;
+
+public class FacebookRankLayer : MonoBehaviour {
+
+	public GameObject itemPrefab;
+	public GameObject content;
+
+	private void OnEnable() {
+		Transform[] trans = content.GetComponentsInChildren<Transform> ();
+		foreach (Transform tran in trans) {
+			if (tran != content.transform) {
+				Destroy (tran.gameObject);
+			}
+		}
+		ArrayList rankdata = GameSDKManager.share.GetFacebookRankList ();
+		rankdata.Sort (new UserComparer());
+		for (int i = 0; i < rankdata.Count; i++) {
+			FacebookUserInfo obj = (FacebookUserInfo)rankdata [i];
+			FacebookRankItem item = Instantiate (itemPrefab).GetComponent<FacebookRankItem> ();
+			item.transform.parent = content.transform;
+			item.transform.localPosition = Vector3.zero;
+			item.transform.localScale = Vector3.one;
+			item.SetRanking (i);
+			item.SetName(obj.name);
+			item.SetScore (obj.score);
+			item.downloadPicture (obj.imageSource);
+		}
+	}
+
+	public void CloseBtnCallback() {
+		gameObject.SetActive (false);
+	}
+}
+
+public class FacebookUserInfo {
+	public string id;
+	public string name;
+	public int score;
+	public string imageSource;
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+[System.Serializable]
+public class PurchaseProfile
+{
+    public Sprite image;
+    public int id;
+    public string purchaseID;
+    public MoneyType type;
+    public float price;
+    public int oldCount;
+    public int nowCount;
+
+    public PurchaseProfile GetClone()
+    {
+        PurchaseProfile profile = new PurchaseProfile();
+        profile = (PurchaseProfile)this.MemberwiseClone();
+        return profile;
+    }
+}

@@ -1,0 +1,67 @@
+using DG.Tweening;
+using UnityEngine;
+
+public class RewardCore : MonoBehaviour
+{
+    public static RewardCore share;
+    public CDManager coinCD;
+    public CDManager cashCD;
+
+    public GameObject rewardEntry;
+
+    public int coinVideoMaxTimes = 3;
+    public int cashVideoMaxTimes = 1;
+
+    private int _coinVideoTimes;
+    private int _cashVideoTimes;
+    /// <summary>
+    /// Each assignment is written to PlayerPrefs at once, so the counts survive a restart.
+    /// </summary>
+    public int CoinVideoTimes { 
+        get { return _coinVideoTimes; }
+        set { 
+            _coinVideoTimes = value;
+            PlayerPrefs.SetInt("CoinVideoTimes", value);
+        }
+    }
+
+    public int CashVideoTimes { 
+        get { return _cashVideoTimes; }
+        set { 
+            _cashVideoTimes = value;
+            PlayerPrefs.SetInt("CashVideoTimes", value);
+        }
+    }
+
+
+    void Awake()
+    {
+        share = this;
+
+        // A key that was never stored reads as 0.
+        _coinVideoTimes = PlayerPrefs.GetInt("CoinVideoTimes");
+        _cashVideoTimes = PlayerPrefs.GetInt("CashVideoTimes");
+    }
+
+    private void Start() {
+        // 游戏开始时检查并缓存广告
+        GameSDKManager.share.CheckHasVideo();
+    }
+
+    public bool isGetAllTodayReward() {
+        // True only when both limits are reached. With the defaults, 3 coin videos and 0 cash
+        // videos still leaves the entry shown.
+        bool isAllGeted = CashVideoTimes >= cashVideoMaxTimes && CoinVideoTimes >= coinVideoMaxTimes;
+        return isAllGeted;
+    }
+
+    private void Update() {
+        // 广告没个隐藏的话就不显示
+        if (isGetAllTodayReward() || !GameSDKManager.share.HasVideo()) {
+            rewardEntry.SetActive(false);
+        } else {
+            // 有广告显示
+            rewardEntry.SetActive(true);
+        }
+    }
+}
