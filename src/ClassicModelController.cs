@@ -43,7 +43,7 @@ public class ClassicModelController : MultiModelController {
 			_isPlayerWin = false;
         }
 
-		_scorePanel.GetComponent<ScorePanel>().SetScore(_player.Score, _competitor.Score);
+		_scorePanel.GetComponent<ClassicOverPanel>().SetScore(_player.Score, _competitor.Score);
 		_menuManager.OpenPanel(_scorePanel);
 	}
 

@@ -216,6 +216,15 @@ public class ClassicOverPanel : MonoBehaviour {
 		_prizeText.gameObject.SetActive (false);
 	}
 
+	/// <summary>
+	/// 设置双方的得分
+	/// </summary>
+	public void SetScore(int player, int competitor)
+	{
+		_player._scoreText.text = player.ToString ();
+		_competitor._scoreText.text = competitor.ToString ();
+	}
+
 	public void BackToMainMenu()
 	{
 		GameSceneManager.share.GotoMainMenuScene (MenuType.Main);

@@ -173,7 +173,7 @@ public class GamePlayer {
 	/// Player balls face right and all other shooters face left.
 	/// </summary>
 	public void ResetBallPos(ShootPoint pos) {
-		if (shootor.SType == ShootType.PLAYER) {
+		if (shootor.SType == ShootorType.PLAYER) {
 			shootor.ResetPos (pos, PositionDirection.RIGHT);
 		} else {
 			shootor.ResetPos (pos, PositionDirection.LEFT);

@@ -162,7 +162,7 @@ public class JourneyPanel : MonoBehaviour
     public void LevelClickCallback(int level)
     {
         // Creates a new detail panel on each click.
-        GameSoundController.share.PlayJump();
+        GameSoundController.share.PlayJump(0);
         GameObject go = Instantiate(levelPagePrefab);
         go.transform.SetParent(this.transform);
         go.transform.SetAsLastSibling();

@@ -43,6 +43,8 @@ public class MissionSucceed : MonoBehaviour
 
 		_descText.text = _level.Describe();
 		GameSDKManager.share.ShowPauseInterstitial(1);
+		if (!GlobalData.share.IsRate)
+			StartCoroutine(ShowRate());
     }
 
     public void GoMenu()

@@ -66,6 +66,7 @@ public class SingleExtraUIManager : MonoBehaviour
         _costText.text = _extraCost.ToString();
         // Resets the countdown each time the offer opens.
         _updateTime = _stayTime;
+        StartCoroutine(Timer(0.1f));
         // The ad path is offered only while an ad is ready and the ad relive limit is not reached;
         // otherwise the cash price is shown.
         if (GameSDKManager.share.HasVideo() && !GameController.share.IsVideoReliveMax())

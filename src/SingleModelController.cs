@@ -208,10 +208,14 @@ public class SingleModelController : GameController
 		}
 	}
 
+	bool _missionShown;
+
 	public void Play()
 	{
 		_menuManager.CloseCurrentSubPanel();
-		PlayImmediate();
+		// In level mode the stage briefing comes first; its Play starts the countdown.
+		if (_isLevelMode && !_missionShown) { _missionShown = true; _menuManager.OpenSubPanel(_missionDisplay); }
+		else PlayImmediate();
 	}
 
 	public void PlayImmediate()
@@ -515,6 +519,8 @@ public class SingleModelController : GameController
 		{
 			GlobalData.share.SingleRecordFlush(_singleType, _player.Score);
 		}
+		// The guide's game is over, so the player is no longer new.
+		if (GameManager.share.playMode == ControllerMode.NewGuide) PlayerPrefs.SetInt("New_Guide", 0);
 	}
 
 	public override void ResetHoopBonusCondition()

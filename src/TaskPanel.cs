@@ -131,7 +131,7 @@ public class TaskPanel : MonoBehaviour {
         {
             GlobalData.share.AddUserMoney(MoneyType.Cash, task.bonusCount);
         }
-        else if(task.bonusType == TaskBonusType.Gold)
+        else if(task.bonusType == TaskBonusType.Coin)
         {
             GlobalData.share.AddUserMoney(MoneyType.Coin, task.bonusCount);
 

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using DG.Tweening;
 
-public class ClassicScenePage : MonoBehaviour, IPointerClickHandler
+public class ScenePage : MonoBehaviour, IPointerClickHandler
 {
 	private PanelManager menuMgr;
 	private Animator matchPage;
@@ -19,6 +19,7 @@ public class ClassicScenePage : MonoBehaviour, IPointerClickHandler
 	public Text _moneyCountText;
 	public Text _payText;
 	public Text _onlineText;
+	public Text _descText;
 	public Image _backImage;
 
 
@@ -28,6 +29,8 @@ public class ClassicScenePage : MonoBehaviour, IPointerClickHandler
 
 
 	private int _index;
+
+	System.Action<int> _clickListener;
 
 	/// <summary>
 	/// A click on a card that is showing its back only flips it to the front; a click on the front
@@ -47,6 +50,13 @@ public class ClassicScenePage : MonoBehaviour, IPointerClickHandler
 
 	private void OnClick(GameObject obj)
 	{
+		// A page given a listener leaves the choice to it.
+		if (_clickListener != null)
+		{
+			_clickListener(_index);
+			return;
+		}
+
 		// The references are filled in Start; a click before that or after a failed lookup is
 		// ignored.
 		if(menuMgr == null || matchPage==null)
@@ -69,6 +79,25 @@ public class ClassicScenePage : MonoBehaviour, IPointerClickHandler
 		GameObject _gameObj = GameObject.Find ("Canvas");
 		menuMgr = _gameObj.transform.Find("MenuManager").gameObject.GetComponent<PanelManager>();
 		matchPage = _gameObj.transform.Find("Classic_Match").gameObject.GetComponent<Animator>();
+	}
+
+	/// <summary>
+	/// Fills the entry fee, the prize, the online count and the description, then the pictures.
+	/// </summary>
+	public void InitPage(int index, int fee, int prize, int online, string desc)
+	{
+		_payText.text = fee.ToString("N0");
+		_moneyCountText.text = prize.ToString("N0");
+		_onlineText.text = online.ToString();
+		_descText.text = desc;
+
+		InitPage(index);
+	}
+
+	public void AddClickListener(System.Action<int> listener)
+	{
+		// Replaces any earlier listener.
+		_clickListener = listener;
 	}
 
 	public void InitPage(int index)
