@@ -119,14 +119,17 @@ public static partial class Scenes
         var ring = Make("ring", hoop.transform);
         ring.tag = "ring";
         ring.transform.localPosition = new Vector3(0f, RingHeight, 0f);
-        for (int i = 0; i < 12; i++) // the rim: small spheres round a circle of 0.245
+        for (int i = 0; i < 12; i++) // the rim: small spheres round a circle of 0.245, but where the board is
         {
+            if (i >= 2 && i <= 4) continue;
             float a = i * MathF.PI / 6f;
             var rim = ring.AddComponent<SphereCollider>();
             rim.radius = 0.02f;
             rim.center = new Vector3(0.245f * MathF.Cos(a), 0f, 0.245f * MathF.Sin(a));
         }
-        Box("Board", hoop.transform, new Vector3(0f, RingHeight + 0.3f, 0.42f), new Vector3(1.8f, 1.05f, 0.05f), false).tag = "Board";
+        // The board stands on the ring's back (face 0.2 behind its centre, from just above it), so a
+        // ball that hits it, without a bounce in the stand-in physics, slides down through the ring.
+        Box("Board", hoop.transform, new Vector3(0f, RingHeight + 0.575f, 0.225f), new Vector3(1.8f, 1.05f, 0.05f), false).tag = "Board";
         Box("trigger1", hoop.transform, new Vector3(0f, RingHeight + 0.1f, 0f), new Vector3(0.3f, 0.05f, 0.3f), true);
         Box("trigger2", hoop.transform, new Vector3(0f, RingHeight - 0.25f, 0f), new Vector3(0.3f, 0.05f, 0.3f), true);
         Make<NetCore>("Net", hoop.transform)._net = Make<Cloth>("Cloth", hoop.transform);

@@ -49,7 +49,7 @@ public static partial class Scenes
         sound.ballImpactNet = Clips("net", 3);
         sound.ballImpactRing = Clips("ring", 3);
         sound.ballImpactHoop = Clips("hoop", 3);
-        sound.cheers = Clips("cheers", 3);
+        sound.cheers = Clips("cheers", 4); // PlayCheers(combo) takes 0..3
         sound.finding = Clips("finding", 3);
         sound.jump = Clips("jump", 3);
         var music = Make("GameBMGController", t, typeof(AudioSource), typeof(GameBMGController)).GetComponent<GameBMGController>();
@@ -133,10 +133,11 @@ public static partial class Scenes
 
     static void Balls(Transform parent)
     {
-        Ball(parent, "ball_standard", "Standard", 1f, 1f, MoneyType.Coin, 0);
-        Ball(parent, "ball_fire", "Fire", 1.1f, 1.2f, MoneyType.Coin, 2000);
-        Ball(parent, "ball_sun", "Sun", 1.2f, 1.1f, MoneyType.Cash, 20);
-        Ball(parent, "ball_star", "Star", 1.05f, 1.3f, MoneyType.Coin, 5000);
+        // Speed and grip in percent (BallItem fills its bars with value / 100; ShootTest adds speed / 100 - 1 to the throw).
+        Ball(parent, "ball_standard", "Standard", 100f, 60f, MoneyType.Coin, 0);
+        Ball(parent, "ball_fire", "Fire", 110f, 80f, MoneyType.Coin, 2000);
+        Ball(parent, "ball_sun", "Sun", 120f, 70f, MoneyType.Cash, 20);
+        Ball(parent, "ball_star", "Star", 105f, 90f, MoneyType.Coin, 5000);
     }
 
     static void Ball(Transform parent, string id, string name, float speed, float grip, MoneyType cost, int price)

@@ -36,7 +36,7 @@ namespace UnityEngine.EventSystems
             Engine.OnReset += () => current = null;
         }
 
-        /// <summary>The EventSystem enabled last (null once it is disabled).</summary>
+        /// <summary>The EventSystem enabled last (or another still enabled once it is disabled).</summary>
         public static EventSystem current { get; set; }
 
         GameObject selected;
@@ -58,9 +58,13 @@ namespace UnityEngine.EventSystems
 
         void OnEnable() { current = this; }
 
+        // Another enabled EventSystem (the one kept across scenes) takes over when the current one goes.
         void OnDisable()
         {
-            if (ReferenceEquals(current, this)) current = null;
+            if (!ReferenceEquals(current, this)) return;
+            current = null;
+            foreach (var e in Engine.ActiveComponents<EventSystem>())
+                if (e != this && e.isActiveAndEnabled) current = e;
         }
 
         /// <summary>
