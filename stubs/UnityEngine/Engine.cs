@@ -59,6 +59,10 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            // The old world ends as on quitting (OnDisable, OnDestroy), so the game's scripts drop
+            // their static event subscriptions and the next world starts clean.
+            foreach (var go in objects.ToArray())
+                if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
             foreach (var go in objects.ToArray()) go.destroyed = true;
             objects.Clear();
             scenes.Clear();
