@@ -73,10 +73,11 @@ public static partial class Scenes
         return clips;
     }
 
-    // The journey: 30 stages cycling through the modes and goals, harder as they go.
+    // The journey: 30 stages cycling through the modes and goals, harder as they go. No challenge
+    // stages: LevelDetailPanel loads scene "S" + mode number, and challenge is 0.
     static void Levels(Transform parent)
     {
-        var modes = new[] { SingleType.TIME_ATTACK, SingleType.THREE_POINT, SingleType.FREE_THROW, SingleType.NOT_MISS, SingleType.ARCADE, SingleType.CHALLENGE };
+        var modes = new[] { SingleType.TIME_ATTACK, SingleType.THREE_POINT, SingleType.FREE_THROW, SingleType.NOT_MISS, SingleType.ARCADE };
         var goals = new[] { LevelTargetType.ScoreAtLeast, LevelTargetType.GoalsAtLeast, LevelTargetType.ClearGoalsAtLeast, LevelTargetType.ScoreExactly,
             LevelTargetType.HoopGoals, LevelTargetType.MaxCombos, LevelTargetType.Bonus, LevelTargetType.ClearCombos };
         for (int i = 0; i < 30; i++)

@@ -1,0 +1,176 @@
+// Issue 4: the journey map, stage play, the missions list and energy.
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class JourneyTests
+{
+    const string Map = "Canvas/Panel_Main/JourneyPanel";
+    const string Detail = Map + "/LevelDetailPanel(Clone)";
+    const string Rows = "Canvas/Panel_Missions/Scroll/Content";
+    const string Row = Rows + "/TaskItem(Clone)";
+
+    /// <summary>The main menu with the journey at stage `current` (0: nothing stored).</summary>
+    static void Menu(int current = 0)
+    {
+        Reach.StartScreen();
+        if (current > 0) PlayerPrefs.SetInt("Journey_level", current);
+        Host.Click("Canvas/Button_Play");
+        Host.Wait(0.2f);
+    }
+
+    /// <summary>Path of stage n's button: pages of 29, odd pages from the first prefab.</summary>
+    static string Stage(int n)
+    {
+        int page = (n - 1) / 29 + 1;
+        return Map + "/Scroll/Content/LevelPage" + (page % 2 == 1 ? 1 : 2) + "(Clone)/Level" + ((n - 1) % 29 + 1);
+    }
+
+    static Button StageButton(int n) { return Reach.Find(Stage(n)).GetComponent<Button>(); }
+
+    static void Missions(params int[] claimed)
+    {
+        Menu();
+        foreach (int id in claimed) PlayerPrefs.SetString("Mission_GetBonus_" + id, "True");
+        Host.Click("Canvas/Panel_Main/Button_Missions");
+    }
+
+    static int Coins { get { return GlobalData.share.GetUserMoney(MoneyType.Coin); } }
+
+    /// <summary>Moves the stored energy cooldown end earlier, as if that much time passed.</summary>
+    static void Pass(int seconds)
+    {
+        var end = Convert.ToDateTime(PlayerPrefs.GetString("Energy_CDEnd"));
+        PlayerPrefs.SetString("Energy_CDEnd", end.AddSeconds(-seconds).ToString());
+        Host.Wait(0.1f);
+    }
+
+    [Fact]
+    public void MapShowsStagesByProgressAndOpensDetail()
+    {
+        Menu(5);
+        Assert.Equal("_passSprite", StageButton(4).image.sprite.name);
+        Assert.Equal("_openSprite", StageButton(5).image.sprite.name);
+        Assert.Equal("_lockSprite", StageButton(30).image.sprite.name);
+        Assert.False(StageButton(30).interactable);
+        Assert.True(GameObject.Find(Stage(30) + "/Text") == null);
+        Assert.True(GameObject.Find(Stage(31)) == null);
+        // The marker bobs above stage 5 (page 0: +90, +100) and the view scrolled to it.
+        float target = StageButton(5).transform.localPosition.y + 190f;
+        float y = Reach.Find(Map + "/Scroll/Content/CurrentTag").transform.localPosition.y;
+        Assert.InRange(y, target, target + 10f);
+        float expected = Mathf.Clamp01((target - 90f - 800f) / (2 * 1920f - 1600f));
+        Assert.Equal(expected, Reach.Find(Map + "/Scroll").GetComponent<ScrollRect>().verticalNormalizedPosition, 3);
+
+        Host.Click(Stage(6));
+        Assert.True(GameObject.Find(Detail) == null);
+        Host.Click(Stage(5));
+        Assert.Equal("Stage 5", Reach.TextAt(Detail + "/Text_Stage"));
+        Assert.Contains("in arcade mode", Reach.TextAt(Detail + "/Text_Intro"));
+        Assert.Equal("title_arcade", Reach.Find(Detail + "/Image_Title").GetComponent<Image>().sprite.name);
+        Host.Click(Detail + "/Button_Close");
+        Assert.Empty(Reach.Find(Map).GetComponentsInChildren<LevelDetailPanel>(true));
+    }
+
+    [Fact]
+    public void PlaySpendsOneEnergyAndLoadsTheStage()
+    {
+        Menu();
+        Host.Click(Stage(1));
+        Host.Click(Detail + "/Button_Play");
+        Host.Click(Detail + "/Button_Play");
+        Host.Wait(1.2f);
+        Assert.Equal(9, PlayerPrefs.GetInt("Energy_Count"));
+        Assert.Equal("S2", GameSceneManager.share.NextScene);
+        Assert.Equal(SingleTargetType.Level, GameManager.share.singleTargetType);
+    }
+
+    [Fact]
+    public void PlayWithNoEnergyOpensEnergyShop()
+    {
+        Menu();
+        EnergyAssistant.share.AddEnergy(-10);
+        Host.Click(Stage(1));
+        Host.Click(Detail + "/Button_Play");
+        Host.Wait(1.2f);
+        Assert.True(Reach.Find("Canvas/Shop/Panel_Energy").activeInHierarchy);
+        Assert.Equal(0, EnergyAssistant.share.EnergyCount);
+        Assert.Equal("MenuScene", Engine.ActiveScene);
+    }
+
+    [Fact]
+    public void EnergyRefillsOneUnitPerCooldown()
+    {
+        Menu();
+        EnergyAssistant.share.AddEnergy(-3);
+        Host.Wait(0.1f);
+        Assert.Equal(7, EnergyAssistant.share.EnergyCount);
+        Assert.Matches("^(17:59|18:00)$", Reach.TextAt("Canvas/MoneyBar/Text_EnergyCD"));
+        Pass(400);
+        Assert.Equal(8, EnergyAssistant.share.EnergyCount);
+        Assert.Equal("8/10", Reach.TextAt("Canvas/MoneyBar/Text_Energy"));
+        Pass(360);
+        Assert.Equal(9, EnergyAssistant.share.EnergyCount);
+        Pass(400);
+        Assert.Equal(10, EnergyAssistant.share.EnergyCount);
+        Assert.Equal("", PlayerPrefs.GetString("Energy_CDEnd"));
+        Assert.True(GameObject.Find("Canvas/MoneyBar/Text_EnergyCD") == null);
+    }
+
+    [Fact]
+    public void MissionsListSkipsAClaimedPage()
+    {
+        Missions(1, 2, 3, 4, 5, 6);
+        Assert.Equal(2, Reach.Find(Rows).transform.childCount);
+        Assert.Equal("Mission 7", Reach.TextAt(Row + "/Text_Title"));
+        Assert.Equal("Failed shoot not more than <color=#c3ff55>3</color> times in time attack mode", Reach.TextAt(Row + "/Text_Desc"));
+        Assert.Equal("500", Reach.TextAt(Row + "/Text_Bonus"));
+        Assert.Equal("bonus_coin", Reach.Find(Row + "/Image_Bonus").GetComponent<Image>().sprite.name);
+        Assert.True(Reach.Find(Row + "/Panel_Todo").activeSelf);
+    }
+
+    [Fact]
+    public void GetPaysTheRewardOnceAndTheRowGoes()
+    {
+        Menu();
+        PlayerPrefs.SetString("Mission_1", "True");
+        for (int id = 2; id <= 6; id++) PlayerPrefs.SetString("Mission_GetBonus_" + id, "True");
+        Host.Click("Canvas/Panel_Main/Button_Missions");
+        Assert.True(Reach.Find(Row + "/Panel_Done").activeSelf);
+        Host.Click(Row + "/Panel_Done/Button_Get");
+        Assert.Equal(200, Coins);
+        Assert.Equal("True", PlayerPrefs.GetString("Mission_GetBonus_1"));
+        Assert.Equal("Mission 7", Reach.TextAt(Row + "/Text_Title"));
+    }
+
+    [Fact]
+    public void SkipAsksThenPaysOrOpensTheCoinShop()
+    {
+        Missions();
+        Host.Click(Row + "/Panel_Todo/Button_Skip");
+        Host.Click("Canvas/Panel_Missions/ConfirmDialog(Clone)/Button_Cancel");
+        Assert.True(GameObject.Find("Canvas/Panel_Missions/ConfirmDialog(Clone)") == null);
+        Host.Click(Row + "/Panel_Todo/Button_Skip");
+        Assert.Contains(">100<", Reach.TextAt("Canvas/Panel_Missions/ConfirmDialog(Clone)/Text_Content"));
+        Host.Click("Canvas/Panel_Missions/ConfirmDialog(Clone)/Button_Confirm");
+        Assert.True(Reach.Find("Canvas/Shop/Panel_Gold").activeInHierarchy);
+        Assert.Equal("false", PlayerPrefs.GetString("Mission_GetBonus_1", "false"));
+
+        GlobalData.share.AddUserMoney(MoneyType.Coin, 150);
+        Host.Click("Canvas/Panel_Missions/ConfirmDialog(Clone)/Button_Confirm");
+        Assert.Equal(50, Coins);
+        Assert.Equal("True", PlayerPrefs.GetString("Mission_GetBonus_1"));
+        Assert.Equal("Mission 2", Reach.TextAt(Row + "/Text_Title"));
+        Assert.True(GameObject.Find("Canvas/Panel_Missions/ConfirmDialog(Clone)") == null);
+    }
+
+    [Fact]
+    public void GoPlaysTheMissionInTaskMode()
+    {
+        Missions();
+        Host.Click(Row + "/Panel_Todo/Button_Go");
+        Assert.Equal(1, GameManager.share.currentTask.id);
+        Assert.Equal("S2", GameSceneManager.share.NextScene);
+    }
+}
