@@ -46,36 +46,6 @@ public static partial class Scenes
         return page;
     }
 
-    /// <summary>The stage detail popup (also the court's stage panel for Retry and Replay).</summary>
-    public static GameObject LevelDetailPrefab()
-    {
-        var go = Engine.MakePrefab("LevelDetailPanel");
-        var d = go.AddComponent<LevelDetailPanel>();
-        var t = go.transform;
-        string[] art = { "arcade", "time_attack", "not_miss", "free_throw", "three_point" };
-        d.titleImage = Make<Image>("Image_Title", t);
-        d.sceneImage = Make<Image>("Image_Scene", t);
-        d.titleSprite = new Sprite[art.Length];
-        d.sceneSprite = new Sprite[art.Length];
-        for (int i = 0; i < art.Length; i++)
-        {
-            d.titleSprite[i] = Sprite.Create("title_" + art[i], 400f, 80f);
-            d.sceneSprite[i] = Sprite.Create("scene_" + art[i], 600f, 300f);
-        }
-        d.stageText = Label("Text_Stage", t);
-        d.introText = Label("Text_Intro", t);
-        d.playButton = Button("Button_Play", t, null);
-        d.playButton.onClick.AddPersistentListener(d, "Play");
-        d.closeButton = Button("Button_Close", t, null);
-        d.closeButton.onClick.AddPersistentListener(d, "CloseDialog");
-        d.energyBg = Make("EnergyBg", t).transform;
-        d.energyBg.localPosition = new Vector3(300f, 800f, 0f);
-        d.energyTag = Make("EnergyTag", t, typeof(Image)).transform;
-        d.energyTag.gameObject.SetActive(false);
-        Fill(go);
-        return go;
-    }
-
     static partial void MissionsPage(Menu m)
     {
         var page = m.core._missionsMenu.transform;
@@ -98,10 +68,10 @@ public static partial class Scenes
         item._bonusSprites = new[] { Sprite.Create("bonus_none", 64f, 64f), Sprite.Create("bonus_coin", 64f, 64f), Sprite.Create("bonus_cash", 64f, 64f) };
         item._bonusText = Label("Text_Bonus", t);
         item._panel1 = Make("Panel_Todo", t);
-        Button("Button_Go", item._panel1.transform, null).onClick.AddPersistentListener(item, "GoTask");
-        Button("Button_Skip", item._panel1.transform, null).onClick.AddPersistentListener(item, "Skip");
+        PButton("Button_Go", item._panel1.transform, item, "GoTask");
+        PButton("Button_Skip", item._panel1.transform, item, "Skip");
         item._panel2 = Make("Panel_Done", t);
-        Button("Button_Get", item._panel2.transform, null).onClick.AddPersistentListener(item, "GetReward");
+        PButton("Button_Get", item._panel2.transform, item, "GetReward");
         Fill(go);
         return go;
     }
@@ -111,8 +81,8 @@ public static partial class Scenes
         var go = Engine.MakePrefab("ConfirmDialog");
         var d = go.AddComponent<ConfirmDialog>();
         d._content = Label("Text_Content", go.transform);
-        Button("Button_Confirm", go.transform, null).onClick.AddPersistentListener(d, "ConfirmCallback");
-        Button("Button_Cancel", go.transform, null).onClick.AddPersistentListener(d, "CancelCallBack");
+        PButton("Button_Confirm", go.transform, d, "ConfirmCallback");
+        PButton("Button_Cancel", go.transform, d, "CancelCallBack");
         return go;
     }
 
@@ -121,7 +91,7 @@ public static partial class Scenes
         var go = Engine.MakePrefab("TextDialogPanel");
         var d = go.AddComponent<TextDialogPanel>();
         d._tipsText = Label("Text_Tips", go.transform);
-        Button("Button_Close", go.transform, null).onClick.AddPersistentListener(d, "CloseDialog");
+        PButton("Button_Close", go.transform, d, "CloseDialog");
         return go;
     }
 }

@@ -66,9 +66,9 @@ public class JourneyTests
         Host.Click(Stage(6));
         Assert.True(GameObject.Find(Detail) == null);
         Host.Click(Stage(5));
-        Assert.Equal("Stage 5", Reach.TextAt(Detail + "/Text_Stage"));
-        Assert.Contains("in arcade mode", Reach.TextAt(Detail + "/Text_Intro"));
-        Assert.Equal("title_arcade", Reach.Find(Detail + "/Image_Title").GetComponent<Image>().sprite.name);
+        Assert.Equal("Stage 5", Reach.TextAt(Detail + "/stageText"));
+        Assert.Contains("in arcade mode", Reach.TextAt(Detail + "/introText"));
+        Assert.Equal("title0", Reach.Find(Detail + "/titleImage").GetComponent<Image>().sprite.name);
         Host.Click(Detail + "/Button_Close");
         Assert.Empty(Reach.Find(Map).GetComponentsInChildren<LevelDetailPanel>(true));
     }
