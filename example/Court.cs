@@ -131,6 +131,7 @@ public static partial class Scenes
         Box("trigger2", hoop.transform, new Vector3(0f, RingHeight - 0.25f, 0f), new Vector3(0.3f, 0.05f, 0.3f), true);
         Make<NetCore>("Net", hoop.transform)._net = Make<Cloth>("Cloth", hoop.transform);
         Box("PlayZone", null, new Vector3(0f, -2f, 0f), new Vector3(40f, 1f, 40f), false).tag = "Floor";
+        Box("Stands", null, new Vector3(0f, 4f, 14f), new Vector3(60f, 20f, 1f), false); // what the aim ray meets above the floor
 
         var creator = Make<ControllerCreator>("ControllerCreator", null);
         court.creator = creator;

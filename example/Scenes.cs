@@ -49,7 +49,7 @@ public static partial class Scenes
         sound.ballImpactNet = Clips("net", 3);
         sound.ballImpactRing = Clips("ring", 3);
         sound.ballImpactHoop = Clips("hoop", 3);
-        sound.cheers = Clips("cheers", 3);
+        sound.cheers = Clips("cheers", 4); // PlayCheers(combo) takes 0..3
         sound.finding = Clips("finding", 3);
         sound.jump = Clips("jump", 3);
         var music = Make("GameBMGController", t, typeof(AudioSource), typeof(GameBMGController)).GetComponent<GameBMGController>();
