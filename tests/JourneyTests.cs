@@ -1,5 +1,6 @@
 // Issue 4: the journey map, stage play, the missions list and energy.
-using System;
+using DateTime = System.DateTime;
+using Convert = System.Convert;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -34,6 +35,31 @@ public class JourneyTests
         Menu();
         foreach (int id in claimed) PlayerPrefs.SetString("Mission_GetBonus_" + id, "True");
         Host.Click("Canvas/Panel_Main/Button_Missions");
+    }
+
+    const string Ctl = "SingleController(Clone)";
+
+    /// <summary>Opens stage n on the map, plays it and waits for the court's briefing.</summary>
+    static void StartStage(int n)
+    {
+        Host.Click(Stage(n));
+        Host.Click(Detail + "/Button_Play");
+        Host.Wait(3f);
+    }
+
+    /// <summary>Shots at 3 s apart: straight ones drop in, ones swiped at the screen's edge miss.</summary>
+    static void Shoot(int count, bool straight = true)
+    {
+        float x = straight ? 540f : 100f;
+        for (int i = 0; i < count; i++) { Host.Swipe(x, 400f, x, 784f); Host.Wait(3f); }
+    }
+
+    /// <summary>Plays stage 1 from the map up to the end of the countdown.</summary>
+    static void PlayStage1()
+    {
+        StartStage(1);
+        Host.Click(Ctl + "/Panel_MissionDisplay/Button_Play");
+        Host.Wait(3.5f);
     }
 
     static int Coins { get { return GlobalData.share.GetUserMoney(MoneyType.Coin); } }
@@ -172,5 +198,78 @@ public class JourneyTests
         Host.Click(Row + "/Panel_Todo/Button_Go");
         Assert.Equal(1, GameManager.share.currentTask.id);
         Assert.Equal("S2", GameSceneManager.share.NextScene);
+    }
+
+    [Fact]
+    public void StageClearPaysAdvancesAndReturnsToTheNextStage()
+    {
+        Random.InitState(1);
+        Menu();
+        StartStage(1);
+        Assert.Equal("S2", Engine.ActiveScene);
+        Assert.Contains("Reach score above", Reach.TextAt(Ctl + "/Panel_MissionDisplay/_descText"));
+        Assert.Equal("100", Reach.TextAt(Ctl + "/Panel_MissionDisplay/_rewardText"));
+        Assert.Equal(0f, Time.timeScale);
+        Host.Click(Ctl + "/Panel_MissionDisplay/Button_Play");
+        Host.Wait(3.5f);
+        Shoot(1);
+        Assert.Matches("^<color=#fadd07>[23]</color>/9$", Reach.TextAt(Ctl + "/Panel_Game/LevelTarget/levelTargetText"));
+        Shoot(3);
+        Assert.Equal("+100", Reach.TextAt(Ctl + "/Panel_MissionSucceed/_rewardText"));
+        Assert.Equal(100, Coins);
+        Assert.Equal(2, PlayerPrefs.GetInt("Journey_level"));
+        Assert.Equal(10, EnergyAssistant.share.EnergyCount);
+        Assert.True(Reach.Find(Ctl + "/Panel_MissionSucceed/RateDialog").activeSelf);
+        Host.VideoIcon();
+        Assert.Equal(100 + 100 * Adunion4Unity.gameReward, Coins);
+
+        Host.Click(Ctl + "/Panel_MissionSucceed/Button_Next");
+        Host.Wait(2.5f);
+        Assert.Equal("Stage 2", Reach.TextAt(Detail + "/stageText"));
+        Assert.Equal("_passSprite", StageButton(1).image.sprite.name);
+    }
+
+    [Fact]
+    public void ReplayingAPassedStagePaysATenth()
+    {
+        Random.InitState(1);
+        Menu(2);
+        PlayerPrefs.SetString("Level_1", "True");
+        PlayStage1();
+        Shoot(4);
+        Assert.Equal("+10", Reach.TextAt(Ctl + "/Panel_MissionSucceed/_rewardText"));
+        Assert.Equal(10, Coins);
+        Assert.Equal(2, PlayerPrefs.GetInt("Journey_level"));
+        Assert.Equal(9, EnergyAssistant.share.EnergyCount);
+        Host.Click(Ctl + "/Panel_MissionSucceed/Button_Menu");
+        Assert.Equal("MenuScene", Engine.ActiveScene);
+        Assert.True(GameObject.Find(Detail) == null);
+    }
+
+    [Fact]
+    public void TimeOutFailsAndRetryReopensTheStage()
+    {
+        Menu();
+        PlayStage1();
+        Host.Wait(70f);
+        Assert.Equal("100", Reach.TextAt(Ctl + "/Panel_MissionFailed/_rewardText"));
+        Assert.Equal(1, GlobalData.share.GetCurrentJourneyLevel());
+        Host.Click(Ctl + "/Panel_MissionFailed/Button_Retry");
+        Assert.Equal("Stage 1", Reach.TextAt("Canvas/LevelDetailPanel(Clone)/stageText"));
+        Host.Click("Canvas/LevelDetailPanel(Clone)/Button_Play");
+        Host.Wait(1.2f);
+        Assert.Equal(8, EnergyAssistant.share.EnergyCount);
+        Assert.Equal("60", Reach.TextAt(Ctl + "/Panel_Game/Panel_Time/Text_Time"));
+        Assert.True(GameObject.Find(Ctl + "/Panel_MissionDisplay") == null);
+
+        Host.Click(Ctl + "/Panel_Game/Button_Pause");
+        Host.Click(Ctl + "/Panel_Pause/Button_Replay");
+        Host.Click("Canvas/LevelDetailPanel(Clone)/Button_Close");
+        Host.Click(Ctl + "/Panel_Pause/Button_Continue");
+        Host.Wait(70f);
+        Host.Click(Ctl + "/Panel_MissionFailed/Button_Home");
+        Host.Wait(0.2f);
+        Assert.Equal("MenuScene", Engine.ActiveScene);
+        Assert.True(Reach.Find("Canvas/Panel_Main").activeSelf);
     }
 }

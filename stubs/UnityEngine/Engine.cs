@@ -59,7 +59,15 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (var go in objects.ToArray()) go.destroyed = true;
+            // As when a scene unloads: OnDisable/OnDestroy run (handlers leave static events), and a
+            // static share kept by a script reads as null.
+            foreach (var go in objects.ToArray())
+                if (go.transform.parent == null) DestroyNow(go);
+            foreach (var go in objects.ToArray())
+            {
+                go.destroyed = true;
+                foreach (var c in go.components) c.destroyed = true;
+            }
             objects.Clear();
             scenes.Clear();
             resources.Clear();
