@@ -54,10 +54,10 @@ public class JourneyTests
         for (int i = 0; i < count; i++) { Host.Swipe(x, 400f, x, 784f); Host.Wait(3f); }
     }
 
-    /// <summary>Plays stage 1 from the map up to the end of the countdown.</summary>
-    static void PlayStage1()
+    /// <summary>Plays stage n from the map up to the end of the countdown.</summary>
+    static void PlayStage(int n = 1)
     {
-        StartStage(1);
+        StartStage(n);
         Host.Click(Ctl + "/Panel_MissionDisplay/Button_Play");
         Host.Wait(3.5f);
     }
@@ -235,7 +235,7 @@ public class JourneyTests
         Random.InitState(1);
         Menu(2);
         PlayerPrefs.SetString("Level_1", "True");
-        PlayStage1();
+        PlayStage();
         Shoot(4);
         Assert.Equal("+10", Reach.TextAt(Ctl + "/Panel_MissionSucceed/_rewardText"));
         Assert.Equal(10, Coins);
@@ -250,7 +250,7 @@ public class JourneyTests
     public void TimeOutFailsAndRetryReopensTheStage()
     {
         Menu();
-        PlayStage1();
+        PlayStage();
         Host.Wait(70f);
         Assert.Equal("100", Reach.TextAt(Ctl + "/Panel_MissionFailed/_rewardText"));
         Assert.Equal(1, GlobalData.share.GetCurrentJourneyLevel());
@@ -271,5 +271,51 @@ public class JourneyTests
         Host.Wait(0.2f);
         Assert.Equal("MenuScene", Engine.ActiveScene);
         Assert.True(Reach.Find("Canvas/Panel_Main").activeSelf);
+    }
+
+    [Fact]
+    public void MissionReachedIsFinishedAndShowsSucceed()
+    {
+        Random.InitState(1);
+        Missions();
+        Host.Click(Row + "/Panel_Todo/Button_Go");
+        Host.Wait(6.5f);
+        Assert.True(GameObject.Find(Ctl + "/Panel_MissionDisplay") == null);
+        Shoot(7);
+        Assert.True(Reach.Find(Ctl + "/Panel_MissionSucceed").activeSelf);
+        Assert.Equal("True", PlayerPrefs.GetString("Mission_1"));
+        Host.Click(Ctl + "/Panel_MissionSucceed/Button_Menu");
+        Host.Wait(0.2f);
+        Host.Click("Canvas/Panel_Main/Button_Missions");
+        Assert.True(Reach.Find(Row + "/Panel_Done").activeSelf);
+    }
+
+    [Fact]
+    public void FailedShotsFailTheMissionAndSkipPaysCostAndReward()
+    {
+        Missions(1, 2, 3, 4, 5, 6);
+        GlobalData.share.AddUserMoney(MoneyType.Coin, 300);
+        Host.Click(Row + "/Panel_Todo/Button_Go");
+        Host.Wait(6.5f);
+        Shoot(3, false);
+        Host.Click(Ctl + "/Panel_MissionFailed/Button_Skip");
+        Host.Wait(0.2f);
+        Assert.Equal(300 - 250 + 500, Coins);
+        Assert.Equal("True", PlayerPrefs.GetString("Mission_GetBonus_7"));
+        Assert.Equal("Mission 8", Reach.TextAt(Row + "/Text_Title"));
+    }
+
+    [Fact]
+    public void PassingAnExactScoreFailsTheStage()
+    {
+        Random.InitState(4);
+        Menu(4);
+        PlayStage(4);
+        Shoot(4);
+        Assert.Equal("<color=#fadd07>10</color>/12", Reach.TextAt(Ctl + "/Panel_Game/LevelTarget/levelTargetText"));
+        Shoot(1);
+        Assert.True(Reach.Find(Ctl + "/Panel_MissionFailed").activeSelf);
+        Assert.Equal(4, GlobalData.share.GetCurrentJourneyLevel());
+        Assert.Equal(0, Coins);
     }
 }
