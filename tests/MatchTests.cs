@@ -1,0 +1,89 @@
+// Classic 1v1 and the championship: the select cards, the searches, the matches and the bracket.
+using UnityEngine;
+using Xunit;
+
+public class MatchTests
+{
+    const string Classic = "Canvas/Panel_ClassicSelect/PageView/";
+    const string Bracket = "Canvas/CS_Match/Panel_Bracket/";
+
+    static void Menu(string button, int coins)
+    {
+        Reach.MainMenu();
+        PlayerPrefs.SetInt("Coin_Count", coins);
+        Host.Click("Canvas/Panel_Main/" + button);
+        Host.Wait(0.5f);
+    }
+
+    static bool Active(string path) { return GameObject.Find(path) != null; }
+
+    [Fact]
+    public void ClassicCardsShowTheirTermsAndTurn()
+    {
+        Menu("Button_Classic", 50);
+        Assert.Equal("500", Reach.TextAt(Classic + "Card2/Front/Text_Fee"));
+        Assert.Equal("1,000", Reach.TextAt(Classic + "Card2/Front/Text_Prize"));
+        int online = int.Parse(Reach.TextAt(Classic + "Card2/Front/Text_Online"));
+        Assert.InRange(online, 100, 1999);
+
+        Host.Click(Classic + "Card1/Front/Button_Info");
+        Host.Wait(0.5f);
+        Assert.Equal("Player who scores the most points in 60 seconds wins.", Reach.TextAt(Classic + "Card1/Back/Text_Desc"));
+        Host.Swipe(900, 1000, 200, 1000);   // to card 2: card 1 turns to its front
+        Host.Wait(0.5f);
+        Assert.True(Active(Classic + "Card1/Front"));
+
+        Host.Click(Classic + "Card2/Front/Button_Info");
+        Host.Wait(0.5f);
+        Host.Click(Classic + "Card2");      // a tap on the back only turns it
+        Host.Wait(0.5f);
+        Assert.True(Active(Classic + "Card2/Front"));
+        Assert.False(Active("Canvas/Classic_Match"));
+
+        Host.Click(Classic + "Card2");      // 50 coins of 500: the coin shop
+        Assert.True(Active("Canvas/Shop/Panel_Gold"));
+        Assert.False(Active("Canvas/Classic_Match"));
+    }
+
+    [Fact]
+    public void ChampionshipCardWithoutCoinsOpensTheCoinShop()
+    {
+        Menu("Button_Championship", 100);
+        Host.Click("Canvas/Panel_CSSelect/PageView/Card1");
+        Assert.True(Active("Canvas/Shop/Panel_Gold"));
+        Assert.False(Active("Canvas/CS_Match"));
+    }
+
+    [Fact]
+    public void ClassicSearchDrainsTheFeesIntoThePot()
+    {
+        Menu("Button_Classic", 1000);
+        Host.Click(Classic + "Card1");
+        Assert.True(Active("Canvas/Classic_Match/Button_Return"));
+        Host.Wait(5f);
+        Assert.Equal(1000, PlayerPrefs.GetInt("Coin_Count"));
+        Assert.InRange(int.Parse(Reach.TextAt("Canvas/Classic_Match/Text_PlayerFee")), 1, 99);
+        Assert.InRange(int.Parse(Reach.TextAt("Canvas/Classic_Match/Text_Pot")), 1, 199);
+        Assert.False(Active("Canvas/Classic_Match/Button_Return"));
+        Host.Wait(2f);
+        Assert.Equal(900, PlayerPrefs.GetInt("Coin_Count"));
+    }
+
+    [Fact]
+    public void ChampionshipSearchDrawsEightAndCharges()
+    {
+        Random.InitState(5);
+        Menu("Button_Championship", 1000);
+        Host.Click("Canvas/Panel_CSSelect/PageView/Card1");
+        Assert.True(Active("Canvas/CS_Match/Panel_Search"));
+        Host.Wait(3.5f);
+        Assert.Equal(800, PlayerPrefs.GetInt("Coin_Count"));
+        var names = new System.Collections.Generic.List<string>();
+        for (int i = 1; i <= 4; i++)
+            for (int j = 1; j <= 2; j++) names.Add(Reach.TextAt(Bracket + "Quarter" + i + "/Name" + j));
+        Assert.Contains("New Player", names);
+        Assert.Equal("???", Reach.TextAt(Bracket + "Final/Name1"));
+        Assert.Equal("Semi-Final I will begin!", Reach.TextAt(Bracket + "TextDialog(Clone)/Text_Tips"));
+        Assert.False(Active(Bracket + "Button_Return"));
+    }
+}
