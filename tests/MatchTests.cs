@@ -16,6 +16,32 @@ public class MatchTests
     }
 
     static bool Active(string path) { return GameObject.Find(path) != null; }
+    static int Coins() { return PlayerPrefs.GetInt("Coin_Count"); }
+    static int Number(string path) { return int.Parse(Reach.TextAt(path)); }
+
+    /// <summary>A straight upward swipe of a fifth of the screen: a shot at the ring.</summary>
+    static void Shoot() { Host.Swipe(540, 400, 540, 784); Host.Wait(2.5f); }
+
+    static void Until(System.Func<bool> done, float most = 120f)
+    {
+        for (float t = 0f; t < most && !done(); t += 0.1f) Host.Wait(0.1f);
+        Assert.True(done(), "waited " + most + " s");
+    }
+
+    static void ComputerNeverShoots()
+    {
+        ((GameObject)Resources.Load("Prefabs/Competitor", typeof(GameObject))).GetComponent<ShootAI>()._shootDelayTime = 1000f;
+    }
+
+    /// <summary>Waits out the next countdown, shoots once if asked, and waits for the game's end.</summary>
+    static void Play(string controller, bool shoot)
+    {
+        Until(() => Active(controller + "(Clone)/Text_CountDown"));
+        Until(() => !Active(controller + "(Clone)/Text_CountDown"));
+        Host.Wait(0.6f);
+        if (shoot) Shoot();
+        Until(() => !Active(controller + "(Clone)/Panel_Game"));
+    }
 
     [Fact]
     public void ClassicCardsShowTheirTermsAndTurn()
@@ -85,5 +111,48 @@ public class MatchTests
         Assert.Equal("???", Reach.TextAt(Bracket + "Final/Name1"));
         Assert.Equal("Semi-Final I will begin!", Reach.TextAt(Bracket + "TextDialog(Clone)/Text_Tips"));
         Assert.False(Active(Bracket + "Button_Return"));
+    }
+
+    const string Over = "ClassicController(Clone)/Panel_Score/";
+
+    [Fact]
+    public void ClassicMatchScoresAndMovesThePotToTheWinner()
+    {
+        Random.InitState(3);
+        Menu("Button_Classic", 1000);
+        Host.Click(Classic + "Card1");
+        Play("ClassicController", true);
+        Assert.Equal(900, Coins());
+        int player = Number(Over + "Player/Text_Score"), computer = Number(Over + "Competitor/Text_Score");
+        Assert.True(player > 0 && computer > 0 && player != computer);
+        Host.Wait(4f);
+        bool won = player > computer;
+        Assert.Equal(won ? 1100 : 900, Coins());
+        Assert.Equal(won ? "200" : "0", Reach.TextAt(Over + "Player/Text_Fee"));
+        Assert.Equal(won ? "0" : "200", Reach.TextAt(Over + "Competitor/Text_Fee"));
+        Host.Click(Over + "Button_Replay");
+        Host.Wait(0.5f);
+        Assert.True(Active("Canvas/Panel_ClassicSelect/PageView"));
+    }
+
+    [Fact]
+    public void ClassicTieAtTimeOutPlaysTenSecondsMore()
+    {
+        Menu("Button_Classic", 1000);
+        ComputerNeverShoots();
+        GlobalData.share._classicGameTime[0] = 5;
+        Host.Click(Classic + "Card1");
+        Until(() => Active("ClassicController(Clone)/Panel_Game/Text_Time") && Number("ClassicController(Clone)/Panel_Game/Text_Time") == 10);
+        Assert.Equal("0", Reach.TextAt("ClassicController(Clone)/Panel_Game/PlayerScore"));
+        Host.Wait(1f);
+        Shoot();
+        Host.Wait(10f);
+        Assert.Equal("0", Reach.TextAt(Over + "Competitor/Text_Score"));
+        Assert.True(Number(Over + "Player/Text_Score") > 0);
+        Host.Wait(4f);
+        Assert.Equal(1100, Coins());
+        Host.Click(Over + "Button_Back");
+        Host.Wait(0.5f);
+        Assert.True(Active("Canvas/Panel_Main"));
     }
 }
