@@ -117,6 +117,7 @@ public static partial class Scenes
         slot._names = new[] { Label("Name1", slot.transform, "???"), Label("Name2", slot.transform, "???") };
         slot._heads = new[] { Make<Image>("Head1", slot.transform), Make<Image>("Head2", slot.transform) };
         slot._medals = new[] { Make<Image>("Medal1", slot.transform), Make<Image>("Medal2", slot.transform) };
+        foreach (var medal in slot._medals) medal.gameObject.SetActive(false);
         slot._grayColor = new Color(0.5f, 0.5f, 0.5f, 1f);
         return slot;
     }

@@ -155,4 +155,107 @@ public class MatchTests
         Host.Wait(0.5f);
         Assert.True(Active("Canvas/Panel_Main"));
     }
+
+    const string Tips = Bracket + "TextDialog(Clone)/Text_Tips";
+
+    static void StartChampionship(int setSeconds)
+    {
+        Menu("Button_Championship", 1000);
+        GlobalData.share._touramentGameTime[0] = setSeconds;
+        Host.Click("Canvas/Panel_CSSelect/PageView/Card1");
+    }
+
+    /// <summary>Plays one best-of-three match and waits for the bracket it returns to.</summary>
+    static void Match(bool shoot)
+    {
+        Until(() => Active("TournamentController(Clone)/Panel_Round"));
+        Assert.Equal("Round 1", Reach.TextAt("TournamentController(Clone)/Panel_Round/Text_Round"));
+        Play("TournamentController", shoot);
+        Play("TournamentController", shoot);
+        Until(() => Active("TournamentController(Clone)/Panel_Over"));
+        const string Sets = "TournamentController(Clone)/Panel_Over/Text_";
+        for (int set = 1; set <= 2; set++)
+        {
+            Assert.Equal(shoot, Number(Sets + "PlayerSet" + set) > Number(Sets + "CompetitorSet" + set));
+            var cup = Reach.Find("TournamentController(Clone)/Panel_Over/" + (shoot ? "Player" : "Competitor") + "/Cup" + set);
+            Assert.Equal("_cupSprite", cup.GetComponent<UnityEngine.UI.Image>().sprite.name);
+        }
+        Until(() => Active(Tips));
+    }
+
+    static int Medals(string slot) { return (Active(Bracket + slot + "/Medal1") ? 1 : 0) + (Active(Bracket + slot + "/Medal2") ? 1 : 0); }
+
+    [Fact]
+    public void ChampionWinsThroughTheBracketAndTakesThePrize()
+    {
+        Random.InitState(7);
+        StartChampionship(4);
+        ComputerNeverShoots();
+        Host.Wait(3.5f);
+        Assert.Equal(800, Coins());
+        Match(true);
+        Assert.Equal("Congratulations! You will move to next round!", Reach.TextAt(Tips));
+        for (int i = 1; i <= 4; i++) Assert.Equal(1, Medals("Quarter" + i));
+        var semis = new[] { Reach.TextAt(Bracket + "Semi1/Name1"), Reach.TextAt(Bracket + "Semi1/Name2"), Reach.TextAt(Bracket + "Semi2/Name1"), Reach.TextAt(Bracket + "Semi2/Name2") };
+        Assert.Contains("New Player", semis);
+        Assert.DoesNotContain("???", semis);
+        Match(true);
+        Assert.Contains("New Player", new[] { Reach.TextAt(Bracket + "Final/Name1"), Reach.TextAt(Bracket + "Final/Name2") });
+        Match(true);
+        Assert.Equal("Congratulations! You won the tourament!", Reach.TextAt(Tips));
+        Assert.Equal(1600, Coins());
+        Host.Click(Bracket + "Button_Return");
+        Host.Wait(0.5f);
+        Assert.True(Active("Canvas/Panel_Main"));
+    }
+
+    [Fact]
+    public void QuarterFinalLossEliminatesAndReturnEndsIt()
+    {
+        Random.InitState(2);
+        StartChampionship(6);
+        Match(false);
+        Assert.Equal("You lose! Try again win the reward!", Reach.TextAt(Tips));
+        Assert.Equal(800, Coins());
+        Host.Click(Bracket + "Button_Return");
+        Host.Wait(0.5f);
+        Host.Click("Canvas/Panel_Main/Button_Championship");
+        Host.Click("Canvas/Panel_CSSelect/PageView/Card1");
+        Assert.True(Active("Canvas/CS_Match/Panel_Search"));
+    }
+
+    [Fact]
+    public void PauseQuitEndsTheChampionship()
+    {
+        StartChampionship(40);
+        Until(() => Active("TournamentController(Clone)/Panel_Game/Button_Pause"));
+        Host.Click("TournamentController(Clone)/Panel_Game/Button_Pause");
+        Host.Click("TournamentController(Clone)/Panel_Pause/Button_Quit");
+        Host.Wait(0.5f);
+        Assert.True(Active("Canvas/Panel_Main"));
+        Assert.True(CSMatchCore.share == null);
+    }
+
+    [Fact]
+    public void FinalLossGivesTheRunnerUpTheFeeBack()
+    {
+        Reach.MainMenu();
+        GlobalData.share.AddCSMatchCore();
+        Host.Wait(0.1f);
+        var core = CSMatchCore.share;
+        foreach (bool won in new[] { true, true, false })
+        {
+            var g = core.MyselfGroup();
+            bool first = g.player1 == core.Player;
+            g.score1 = first == won ? 2 : 0;
+            g.score2 = first == won ? 0 : 2;
+            core.DoAI();
+            core.DoGroup();
+        }
+        GameSceneManager.share.GotoMainMenuScene(MenuType.CSMath);
+        Host.Wait(0.5f);
+        Assert.Equal("Congratulations! You won the runner up!", Reach.TextAt(Tips));
+        Assert.Equal(200, Coins());
+        Assert.True(Active(Bracket + "Button_Return"));
+    }
 }

@@ -59,7 +59,11 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (var go in objects.ToArray()) go.destroyed = true;
+            foreach (var go in objects.ToArray())
+            {
+                go.destroyed = true;
+                foreach (var c in go.components) c.destroyed = true;   // a static share left from the old world reads as null
+            }
             objects.Clear();
             scenes.Clear();
             resources.Clear();
