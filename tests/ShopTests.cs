@@ -1,0 +1,271 @@
+// The shop, the video rewards, the social and rate dialogs, sound, the small widgets and ShootCore.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class ShopTests
+{
+    /// <summary>A returning player's main menu; before runs on the fresh saved game, prefs keeps it in a file.</summary>
+    static void Menu(Action before = null, string prefs = null)
+    {
+        Ball.all.Clear();   // a new run: the game's tables are filled again (a price-0 ball starts bought)
+        LevelScene.videoDialog = false;
+        Host.Boot(prefs);
+        PlayerPrefs.SetInt("New_Guide", 0);
+        if (before != null) before();
+        Host.Wait(3.5f);
+        Host.Click("Canvas/Button_Play");
+        Host.Wait(0.2f);
+    }
+
+    static void Tap(Component c, string button)
+    {
+        c.transform.Find(button).GetComponent<Button>().OnPointerClick(null);
+        Engine.Step(Host.Frame);
+    }
+
+    static string[] Texts(Component c) { return c.GetComponentsInChildren<Text>().Select(t => t.text).ToArray(); }
+    static int Money(MoneyType type) { return GlobalData.share.GetUserMoney(type); }
+    static bool Shown(string path) { return GameObject.Find(path) != null; }
+
+    static string Logged(Action act)
+    {
+        var was = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try { act(); } finally { Console.SetOut(was); }
+        return log.ToString();
+    }
+
+    [Fact]
+    public void CoinAndCashPacksListTheirDealsAndOnlyAPaidPaymentCredits()
+    {
+        UnityEngine.Random.InitState(1);
+        Menu();
+        Host.Click("Canvas/MoneyBar/Button_AddCoin");
+        var coins = Reach.Find("Canvas/Shop/Panel_Gold/Store").GetComponentsInChildren<PurchaseItem>();
+        Assert.Equal(new[] { "+20%", "1,000", "1,200", "$ 0.99" }, Texts(coins[0]));
+        Assert.Equal(new[] { "+33%", "6,000", "8,000", "$ 4.99" }, Texts(coins[1]));
+        Tap(coins[1], "Button_Buy");
+        Host.Wait(1f);
+        Assert.Equal(0, Money(MoneyType.Coin));
+        Assert.Equal("coin_pack_2", Adunion4Unity.Instance.PendingPayment);
+
+        Assert.True(AdPayCallback.Instance.CompletePaymentForTest("coin_pack_2"));
+        Host.Wait(0.2f);
+        Assert.Equal("8,000", Reach.TextAt("Canvas/MoneyBar/Text_Coin"));
+        Assert.True(Shown("Canvas/Shop/Coin(Clone)"));
+        Host.Wait(2f);
+        Assert.False(Shown("Canvas/Shop/Coin(Clone)"));
+
+        Host.Click("Canvas/Shop/Panel_Gold/Button_Return");
+        Assert.False(Shown("Canvas/Shop"));
+        Host.Click("Canvas/MoneyBar/Button_AddCash");
+        var cash = Reach.Find("Canvas/Shop/Panel_Cash/Store").GetComponentsInChildren<PurchaseItem>();
+        Assert.Equal(new[] { "+20%", "10", "12", "$ 0.99" }, Texts(cash[0]));
+        Tap(cash[0], "Button_Buy");
+        AdPayCallback.Instance.CompletePaymentForTest("cash_pack_1");
+        Host.Wait(0.1f);
+        Assert.Equal(12, Money(MoneyType.Cash));
+        Assert.True(Shown("Canvas/Shop/Cash(Clone)"));
+    }
+
+    static string[] Balls(string tab)
+    {
+        Host.Click("Canvas/Shop/Panel_Items/Button_" + tab);
+        return Reach.Find("Canvas/Shop/Panel_Items/Store/Scroll/Content").GetComponentsInChildren<BallItem>().Select(b => b.pf.name).ToArray();
+    }
+
+    static BallItem BallItem(string name)
+    {
+        return Reach.Find("Canvas/Shop/Panel_Items/Store/Scroll/Content").GetComponentsInChildren<BallItem>().First(b => b.pf.name == name);
+    }
+
+    static void OpenBalls()
+    {
+        Host.Click("Canvas/Panel_Main/Button_Shop");
+        Host.Click("Canvas/Shop/Panel_Shop/Button_Items");
+    }
+
+    [Fact]
+    public void BallsAreBoughtWithEnoughMoneyAndUsed()
+    {
+        Menu(() => PlayerPrefs.SetInt("Coin_Count", 6000));
+        OpenBalls();
+        Assert.Equal(new[] { "Fire", "Star" }, Balls("Standard"));
+        Assert.Equal(new[] { "Sun" }, Balls("Premium"));
+        Tap(BallItem("Sun"), "Panel_Buy/Button_Buy");
+        Assert.True(Shown("Canvas/Panel_RewardCenter"));
+        Host.Click("Canvas/Panel_RewardCenter/Button_Close");
+
+        Assert.Equal(new[] { "Standard" }, Balls("Owned"));
+        Assert.True(BallItem("Standard")._inUsingTag.activeSelf);
+        Balls("Standard");
+        Tap(BallItem("Star"), "Panel_Buy/Button_Buy");
+        Host.Wait(1.2f);
+        Assert.Equal(1000, Money(MoneyType.Coin));
+        Assert.Equal(new[] { "Fire" }, Balls("Standard"));
+        Assert.Equal(new[] { "Standard", "Star" }, Balls("Owned"));
+        Tap(BallItem("Star"), "Panel_Owned/Button_Use");
+        Assert.Equal(4, PlayerPrefs.GetInt("Using_Ball_ID"));
+        Assert.True(BallItem("Star")._inUsingTag.activeSelf);
+        Assert.False(BallItem("Standard")._inUsingTag.activeSelf);
+    }
+
+    [Fact]
+    public void VideosGiveTheSunBallThenTheFireBallAfterThreeThenMoney()
+    {
+        Menu();
+        Host.Click("Canvas/Panel_Main/Button_Reward");
+        Host.Click("Canvas/Panel_RewardCenter/Button_Video");   // LevelScene.VideoCallback_First
+        Assert.Equal(0, PlayerPrefs.GetInt("sun", 1));
+        Assert.True(RewardCore.share.coinCD.IsInCD());
+        Host.Click("Canvas/Panel_RewardCenter/Button_Close");
+
+        OpenBalls();
+        Assert.Equal("fire_icon", Adunion4Unity.currentIcon);
+        Assert.Empty(Balls("Premium"));
+        for (int i = 3; i > 0; i--)
+        {
+            Assert.Equal(new[] { "Fire", "Star" }, Balls("Standard"));
+            Host.VideoIcon();                                   // PanelManager.VideoCallback_Ball
+            Assert.Equal(i - 1, PlayerPrefs.GetInt("fire"));
+        }
+        Assert.Equal("Congratulation! Get the fire ball !", Adunion4Unity.Instance.LastToast);
+        Assert.Equal(new[] { "Star" }, Balls("Standard"));
+        Assert.Equal(new[] { "Standard", "Fire", "Sun" }, Balls("Owned"));
+        Host.VideoIcon();
+        Assert.Equal(500, Money(MoneyType.Coin));
+        Assert.Equal(5, Money(MoneyType.Cash));
+    }
+
+    [Fact]
+    public void EnergyPacksSellForCoinsAndTheEnergyVideoGivesThree()
+    {
+        Menu(() => PlayerPrefs.SetInt("Coin_Count", 600));
+        Host.Click("Canvas/MoneyBar/Button_AddEnergy");
+        var packs = Reach.Find("Canvas/Shop/Panel_Energy/Store").GetComponentsInChildren<EnergyItem>();
+        Assert.Equal(new[] { "+66%", "3", "5", "500" }, Texts(packs[0]));
+        Tap(packs[0], "Button_Buy");
+        Assert.Equal("15/10", Reach.TextAt("Canvas/MoneyBar/Text_Energy"));
+        Assert.Equal(100, Money(MoneyType.Coin));
+        Tap(packs[0], "Button_Buy");
+        Assert.True(Shown("Canvas/Panel_RewardCenter"));
+        Assert.Equal(15, EnergyAssistant.share.EnergyCount);
+        Host.VideoIcon();
+        Assert.Equal(18, EnergyAssistant.share.EnergyCount);
+    }
+
+    [Fact]
+    public void RewardEntryShowsWhileAVideoIsThereAndTodaysCountsAreUnderTheLimits()
+    {
+        Action spent = () =>
+        {
+            PlayerPrefs.SetInt("CoinVideoTimes", 3);
+            PlayerPrefs.SetInt("CashVideoTimes", 1);
+        };
+        Menu(() => { spent(); PlayerPrefs.SetString("Video_Tomorrow", DateTime.Today.AddDays(1).ToString()); });
+        Assert.False(Shown("Canvas/Panel_Main/Button_Reward"));
+        RewardCore.share.CashVideoTimes = 0;
+        Host.Wait(0.1f);
+        Assert.True(Shown("Canvas/Panel_Main/Button_Reward"));
+        GameSDKManager.AdFill = false;
+        Host.Wait(0.1f);
+        Assert.False(Shown("Canvas/Panel_Main/Button_Reward"));
+
+        // A new day: the stored day has come, so the counts start again.
+        Menu(() => { spent(); PlayerPrefs.SetString("Video_Tomorrow", DateTime.Today.ToString()); });
+        Assert.True(Shown("Canvas/Panel_Main/Button_Reward"));
+        Assert.Equal(0, RewardCore.share.CoinVideoTimes);
+        Assert.Equal(DateTime.Today.AddDays(1), DateTime.Parse(PlayerPrefs.GetString("Video_Tomorrow")));
+    }
+
+    [Fact]
+    public void CooldownsGoOnAfterARestart()
+    {
+        string file = Path.GetTempFileName();
+        try
+        {
+            Menu(null, file);
+            Host.Click("Canvas/Panel_Main/Button_Reward");
+            Host.Click("Canvas/Panel_RewardCenter/Button_Video");
+            Application.Quit();
+            Menu(null, file);
+            Assert.True(RewardCore.share.coinCD.CheckCD());
+            Assert.InRange(RewardCore.share.coinCD.GetLeftTime(), 595f, 600f);
+            Assert.False(RewardCore.share.cashCD.CheckCD());
+        }
+        finally { File.Delete(file); }
+    }
+
+    [Fact]
+    public void SocialDialogsReachTheSdkAndRankFriendsHighestFirst()
+    {
+        string head = Path.GetTempFileName();
+        var png = new byte[24];
+        png[0] = 0x89; png[1] = (byte)'P'; png[2] = (byte)'N'; png[3] = (byte)'G'; png[19] = 48; png[23] = 48;
+        File.WriteAllBytes(head, png);
+        Menu(() =>
+        {
+            foreach (var f in new[] { ("Ann", 10, new Uri(head).AbsoluteUri), ("Bo", 30, ""), ("Cy", 20, "") })
+                GameSDKManager.FacebookFriends.Add(new FacebookUserInfo { name = f.Item1, score = f.Item2, imageSource = f.Item3 });
+        });
+        string log = Logged(() =>
+        {
+            Host.Click("Canvas/Panel_Main/Button_Facebook");
+            Host.Click("Canvas/Dialog_Facebook/Button_Like");
+            Host.Click("Canvas/Dialog_Facebook/Button_Share");
+            Host.Click("Canvas/Panel_Main/Button_Google");
+            foreach (var b in new[] { "Like", "Share", "Rank", "Close" }) Host.Click("Canvas/Dialog_Google/Button_" + b);
+        });
+        foreach (var line in new[] { "facebook friends' scores asked (3 held)", "facebook like", "facebook share", "google like", "google share", "google leaderboard shown" })
+            Assert.Contains(line, log);
+        Assert.False(Shown("Canvas/Dialog_Google"));
+
+        Host.Click("Canvas/Dialog_Facebook/Button_Rank");
+        Assert.False(Shown("Canvas/Dialog_Facebook"));
+        var rows = Reach.Find("Canvas/Layer_FacebookRank/Content").GetComponentsInChildren<FacebookRankItem>();
+        Assert.Equal(new[] { "1", "Bo", "30", "2", "Cy", "20", "3", "Ann", "10" }, rows.SelectMany(Texts));
+        Assert.Equal(48f, rows[2]._headImage.sprite.rect.width);
+        Assert.Equal("default_head", rows[0]._headImage.sprite.name);
+        File.Delete(head);
+
+        Host.Click("Canvas/Panel_Main/Button_Rate");
+        Host.Click("Canvas/Dialog_Rate/Button_Rate");
+        Assert.True(GlobalData.share.IsRate);
+        Host.Click("Canvas/Dialog_Rate/Button_Close");
+        Assert.False(Shown("Canvas/Dialog_Rate"));
+    }
+
+    [Fact]
+    public void MusicAndSoundAreOnByDefaultAndTheirSwitchesHoldAfterARestart()
+    {
+        string file = Path.GetTempFileName();
+        try
+        {
+            Menu(null, file);
+            var music = GameBMGController.share.GetComponent<AudioSource>();
+            var sound = GameSoundController.share.GetComponent<AudioSource>();
+            Assert.True(music.isPlaying);
+            Assert.Equal(1f, sound.volume);
+            Host.Click("Canvas/Panel_Main/Button_MusicOn");
+            Host.Click("Canvas/Panel_Main/Button_SoundOn");
+            Assert.False(music.isPlaying);
+            Assert.Equal(0f, sound.volume);
+            Application.Quit();
+
+            Menu(null, file);
+            music = GameBMGController.share.GetComponent<AudioSource>();
+            Assert.False(music.isPlaying);
+            Assert.Equal(0f, GameSoundController.share.GetComponent<AudioSource>().volume);
+            Assert.False(Shown("Canvas/Panel_Main/Button_MusicOn"));
+            Host.Click("Canvas/Panel_Main/Button_MusicOff");
+            Assert.True(music.isPlaying);
+            Assert.Equal(1, PlayerPrefs.GetInt("Music"));
+        }
+        finally { File.Delete(file); }
+    }
+}
