@@ -125,7 +125,7 @@ public class ShootCore : MonoBehaviour
     }
 
     public void mouseBegin(Vector3 pos) {
-        this.beginPos = _curPos;
+        this.beginPos = pos;
     }
 
     public void mouseEnd() {

@@ -268,4 +268,106 @@ public class ShopTests
         }
         finally { File.Delete(file); }
     }
+
+    [Fact]
+    public void SmallWidgetsDoTheirOneThing()
+    {
+        Menu();
+        Host.Click("Canvas/MoneyBar/Button_AddCoin");
+        var title = Reach.Find("Canvas/Shop/Panel_Gold/Title").GetComponent<Image>();
+        Assert.Equal("title_gold", title.sprite.name);
+        Assert.Equal(new Vector2(420f, 90f), title.rectTransform.sizeDelta);
+
+        // MessageDialog: slides in on unscaled time, stays half a scaled second, then is gone.
+        var canvas = Reach.Find("Canvas").transform;
+        Time.timeScale = 0.5f;
+        var msg = UnityEngine.Object.Instantiate(Scenes.MessageDialogPrefab(), canvas).GetComponent<MessageDialog>();
+        Host.Wait(0.05f);
+        Assert.InRange(msg.dialog.transform.localPosition.y, 100f, 1100f);
+        Host.Wait(0.6f);
+        Assert.Equal(0f, msg.dialog.transform.localPosition.y, 3);
+        Host.Wait(0.7f);
+        Assert.True(msg != null);
+        Host.Wait(0.3f);
+        Assert.True(msg == null);
+        Time.timeScale = 1f;
+
+        var confirm = Host.Make<ConfirmDialog>("Confirm", canvas);
+        bool cancelled = false;
+        confirm.AddCancelListener(go => cancelled = true);
+        confirm.CancelCallBack();
+        var tips = Host.Make<TextDialogPanel>("Tips", canvas);
+        tips.CloseDialog();
+        var plus = Host.Make("PlusScore", canvas, typeof(Animator), typeof(PlusScoreText), typeof(AnimateComplete));
+        plus.GetComponent<Animator>().AddClipEvent(0.5f, "AnimationComplete");
+        var hint = Host.Make("Hint", canvas, typeof(Animator), typeof(AnimateComplete));
+        hint.GetComponent<Animator>().AddClipEvent(0.3f, "Hide");
+        var loader = Host.Make<SceneLoadingCore>("Loader", canvas);
+        loader.Objects = new[] { Host.Make("Part1", canvas), Host.Make("Part2", canvas) };
+        foreach (var part in loader.Objects) part.SetActive(false);
+        Host.Wait(0.1f);
+        Assert.True(confirm == null && cancelled && tips == null);
+        Assert.True(loader.Objects.All(o => o.activeSelf));
+        Assert.True(plus.activeSelf && hint.activeSelf);
+        Host.Wait(0.25f);
+        Assert.True(plus.activeSelf && !hint.activeSelf);
+        Host.Wait(0.2f);
+        Assert.False(plus.activeSelf);
+    }
+
+    /// <summary>ShootCore's own court: a floor, a camera behind the spot looking at it, a ring and the ball.</summary>
+    static void ShootCourt()
+    {
+        Engine.Reset();
+        Engine.RegisterScene("ShootCourt", () =>
+        {
+            var cam = Host.Make<Camera>("Main Camera", null);
+            cam.tag = "MainCamera";
+            cam.transform.position = new Vector3(0f, 3f, -12f);
+            cam.transform.rotation = Quaternion.Euler(10f, 0f, 0f);
+            var floor = Host.Make<BoxCollider>("Floor", null);
+            floor.tag = "Floor";
+            floor.size = new Vector3(60f, 1f, 60f);
+            floor.transform.position = new Vector3(0f, -0.5f, 0f);
+            var ring = Host.Make("Ring", null).transform;
+            ring.localPosition = new Vector3(0f, 3f, 0f);
+            var spot = Host.Make("Spot", null).transform;
+            spot.position = new Vector3(0f, 0.5f, 0f);
+            var ball = Host.Make("Ball", spot, typeof(Rigidbody), typeof(SphereCollider), typeof(ShootCore));
+            ball.tag = "BasketBall";
+            ball.GetComponent<SphereCollider>().radius = 0.12f;
+            var core = ball.GetComponent<ShootCore>();
+            core._ball = ball.GetComponent<Rigidbody>();
+            core._ringTrans = ring;
+        });
+        Engine.LoadScene("ShootCourt");
+        Engine.Step(Host.Frame);
+    }
+
+    [Fact]
+    public void ShootCoreThrowsOnALongUpwardSwipeAtAPointAndAFloorHitMovesTheBall()
+    {
+        UnityEngine.Random.InitState(3);
+        ShootCourt();
+        var core = ShootCore.share;
+        var ball = core._ball;
+        float x = core.BallPositionX, z = core.BallPositionZ;
+        Host.Swipe(540f, 300f, 540f, 450f);      // shorter than minDistance (200 px at 1920 high)
+        Host.Swipe(540f, 1500f, 540f, 1900f);    // long, but the ray meets only sky
+        Assert.True(ball.isKinematic);
+
+        Host.Swipe(600f, 650f, 600f, 1850f);     // the first move, to 850 (the floor by the ring), is long enough
+        Assert.False(ball.isKinematic);
+        RaycastHit hit;
+        Assert.True(Physics.Raycast(Camera.main.ScreenPointToRay(new Vector3(600f, 850f, 0f)), out hit, 100f));
+        var aim = hit.point - ball.transform.position;
+        var flight = ball.velocity;
+        aim.y = flight.y = 0f;
+        Assert.True(Vector3.Dot(aim.normalized, flight.normalized) > 0.999f, "thrown " + flight + " toward " + aim);
+
+        Host.Wait(4f);
+        Assert.True(ball.isKinematic);
+        Assert.NotEqual((x, z), (core.BallPositionX, core.BallPositionZ));
+        Assert.Equal(core.BallPositionZ, ball.transform.localPosition.z, 3);
+    }
 }
