@@ -115,6 +115,40 @@ public class ShopTests
         Assert.False(BallItem("Standard")._inUsingTag.activeSelf);
     }
 
+    /// <summary>A time-attack game from the menu: the ball's material and what a 0.4-screen swipe adds to its forward speed.</summary>
+    static (string, float) ThrowInTimeAttack()
+    {
+        UnityEngine.Random.InitState(1);
+        Host.Click("Canvas/Panel_Main/Button_Single");
+        Host.Click("Canvas/Panel_Single/Button_TimeAttack");
+        Host.Wait(6.5f);
+        var shooter = Engine.ActiveComponents<ShootTest>().Single();
+        var ball = shooter._currentBall;
+        float before = shooter._zVelocity;
+        Host.Swipe(540f, 300f, 540f, 300f + 0.4f * Screen.height);
+        var v = shooter.transform.InverseTransformDirection(ball.GetComponent<Rigidbody>().velocity);
+        return (ball.GetComponent<MeshRenderer>().material.name, v.z - before);
+    }
+
+    [Fact]
+    public void TheBallInUseThrowsWithItsSpeedAndMaterialInTheNextGame()
+    {
+        Menu();
+        var (standard, added100) = ThrowInTimeAttack();
+        Menu(() => PlayerPrefs.SetInt("Coin_Count", 2000));
+        OpenBalls();
+        Tap(BallItem("Fire"), "Panel_Buy/Button_Buy");
+        Host.Wait(1.2f);
+        Balls("Owned");
+        Tap(BallItem("Fire"), "Panel_Owned/Button_Use");
+        Host.Click("Canvas/Shop/Panel_Items/Button_Return");
+        Host.Click("Canvas/Shop/Panel_Shop/Button_Return");
+        var (fire, added110) = ThrowInTimeAttack();
+        Assert.Equal(("Standard", "Fire"), (standard, fire));
+        Assert.Equal(0.2f, added100, 3);   // (0.4 - 0.2) * (1 + speed / 100 - 1)
+        Assert.Equal(0.22f, added110, 3);
+    }
+
     [Fact]
     public void VideosGiveTheSunBallThenTheFireBallAfterThreeThenMoney()
     {
