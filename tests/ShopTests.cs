@@ -79,7 +79,7 @@ public class ShopTests
         return Reach.Find("Canvas/Shop/Panel_Items/Store/Scroll/Content").GetComponentsInChildren<BallItem>().Select(b => b.pf.name).ToArray();
     }
 
-    static BallItem BallItem(string name)
+    static BallItem Row(string name)
     {
         return Reach.Find("Canvas/Shop/Panel_Items/Store/Scroll/Content").GetComponentsInChildren<BallItem>().First(b => b.pf.name == name);
     }
@@ -97,22 +97,22 @@ public class ShopTests
         OpenBalls();
         Assert.Equal(new[] { "Fire", "Star" }, Balls("Standard"));
         Assert.Equal(new[] { "Sun" }, Balls("Premium"));
-        Tap(BallItem("Sun"), "Panel_Buy/Button_Buy");
+        Tap(Row("Sun"), "Panel_Buy/Button_Buy");
         Assert.True(Shown("Canvas/Panel_RewardCenter"));
         Host.Click("Canvas/Panel_RewardCenter/Button_Close");
 
         Assert.Equal(new[] { "Standard" }, Balls("Owned"));
-        Assert.True(BallItem("Standard")._inUsingTag.activeSelf);
+        Assert.True(Row("Standard")._inUsingTag.activeSelf);
         Balls("Standard");
-        Tap(BallItem("Star"), "Panel_Buy/Button_Buy");
+        Tap(Row("Star"), "Panel_Buy/Button_Buy");
         Host.Wait(1.2f);
         Assert.Equal(1000, Money(MoneyType.Coin));
         Assert.Equal(new[] { "Fire" }, Balls("Standard"));
         Assert.Equal(new[] { "Standard", "Star" }, Balls("Owned"));
-        Tap(BallItem("Star"), "Panel_Owned/Button_Use");
+        Tap(Row("Star"), "Panel_Owned/Button_Use");
         Assert.Equal(4, PlayerPrefs.GetInt("Using_Ball_ID"));
-        Assert.True(BallItem("Star")._inUsingTag.activeSelf);
-        Assert.False(BallItem("Standard")._inUsingTag.activeSelf);
+        Assert.True(Row("Star")._inUsingTag.activeSelf);
+        Assert.False(Row("Standard")._inUsingTag.activeSelf);
     }
 
     /// <summary>A time-attack game from the menu: the ball's material and what a 0.4-screen swipe adds to its forward speed.</summary>
@@ -137,10 +137,10 @@ public class ShopTests
         var (standard, added100) = ThrowInTimeAttack();
         Menu(() => PlayerPrefs.SetInt("Coin_Count", 2000));
         OpenBalls();
-        Tap(BallItem("Fire"), "Panel_Buy/Button_Buy");
+        Tap(Row("Fire"), "Panel_Buy/Button_Buy");
         Host.Wait(1.2f);
         Balls("Owned");
-        Tap(BallItem("Fire"), "Panel_Owned/Button_Use");
+        Tap(Row("Fire"), "Panel_Owned/Button_Use");
         Host.Click("Canvas/Shop/Panel_Items/Button_Return");
         Host.Click("Canvas/Shop/Panel_Shop/Button_Return");
         var (fire, added110) = ThrowInTimeAttack();
