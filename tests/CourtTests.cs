@@ -139,7 +139,7 @@ public class CourtTests
             Assert.True((shooter._currentBall.transform.position - ballStart).magnitude < 0.01f);
 
             Side.Shoot(0.4f);                          // long: off the board
-            Side.Shoot(0.2f, 620f);                    // a little wide: off the rim
+            Side.Shoot(0.2f, 600f);                    // a little wide: off the rim
             Side.Shoot(0.2f, 900f);                    // wide: to the floor
             Assert.Equal(new[] { GoalType.CLEAR, GoalType.HOOP, GoalType.NORMAL }, goals);
             Assert.Equal(1, fails);
