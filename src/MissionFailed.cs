@@ -56,7 +56,7 @@ public class MissionFailed : MonoBehaviour
     /// </summary>
     public void Skip()
     {
-        TaskProfile task = TaskManager.share._currentTask;
+        TaskProfile task = GameManager.share.currentTask;
 
         int userCoin = GlobalData.share.GetUserMoney(MoneyType.Coin);
         if(userCoin < task.skipCost)

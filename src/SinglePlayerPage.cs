@@ -21,7 +21,8 @@ public class SinglePlayerPage : MonoBehaviour {
     public void GotoScene(int type)
     {
         // 用于单机模式选关
-        TaskManager.share._currentTask = null;
+        GameManager.share.currentTask = null;
+        GameManager.share.currentLevel = null;
 
         GameManager.share.playMode = ControllerMode.Single;
         GameManager.share.singleModeType = (SingleType)type;

@@ -105,7 +105,7 @@ public class TaskPanel : MonoBehaviour {
         _task = task;
 
         GameManager.share.currentTask = _task;
-        TaskManager.share._currentTask = _task;
+        GameManager.share.currentLevel = null;
 
         GameManager.share.singleModeType = _task.singleType;
 

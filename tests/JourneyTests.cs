@@ -318,4 +318,19 @@ public class JourneyTests
         Assert.Equal(4, GlobalData.share.GetCurrentJourneyLevel());
         Assert.Equal(0, Coins);
     }
+
+    [Fact]
+    public void AModeChosenAfterAStageIsPlayedAsNoStage()
+    {
+        Menu();
+        PlayStage(1);
+        Host.Click(Ctl + "/Panel_Game/Button_Pause");
+        Host.Click(Ctl + "/Panel_Pause/Button_Home");
+        Host.Wait(0.2f);
+        Host.Click("Canvas/Panel_Main/Button_Single");
+        Host.Click("Canvas/Panel_Single/Button_TimeAttack");
+        Host.Wait(3f);
+        Assert.Null(GameObject.Find(Ctl + "/Panel_MissionDisplay"));
+        Assert.Equal(1f, Time.timeScale);
+    }
 }
