@@ -45,9 +45,6 @@ public static partial class Scenes
         Button("Button_Standard", items, null).onClick.AddPersistentListener(store, "StandardCLick", true);
         Button("Button_Premium", items, null).onClick.AddPersistentListener(store, "PremiumClick", true);
         Button("Button_Owned", items, null).onClick.AddPersistentListener(store, "OwnedClick", true);
-
-        // The shop's door on the main panel.
-        Button("Button_Shop", m.main.transform, () => { m.shop.gameObject.SetActive(true); shop.OpenPanel(0); });
     }
 
     static void Title(Transform panel, string sprite)

@@ -86,7 +86,7 @@ public class ShopTests
 
     static void OpenBalls()
     {
-        Host.Click("Canvas/Panel_Main/Button_Shop");
+        Host.Click("Canvas/Panel_Main/JourneyPanel/Button_Shop");
         Host.Click("Canvas/Shop/Panel_Shop/Button_Items");
     }
 
