@@ -32,7 +32,6 @@ public class Adunion4Unity
     }
 
     public bool BannerShown { get; private set; }
-    public string BannerPlacement { get; private set; }
     public bool VideoIconShown { get; private set; }
     public string LastToast { get; private set; }
     /// <summary>The product last asked for with Pay and not paid yet; null when none.</summary>
@@ -59,7 +58,6 @@ public class Adunion4Unity
     public void ShowBanner(string placement)
     {
         BannerShown = true;
-        BannerPlacement = placement;
         Debug.Log("[Adunion] banner shown: " + placement);
     }
 
@@ -252,26 +250,18 @@ public class AdPayCallback
 
 namespace Adunion
 {
-    /// <summary>An order asked of the store: its product and whether it was paid.</summary>
-    public class PayOrder
-    {
-        public string productId;
-        public bool paid;
-    }
+    /// <summary>An order asked of the store.</summary>
+    public class PayOrder { }
 }
 
 namespace AdUnion
 {
     /// <summary>The kinds of ad the SDK shows.</summary>
-    public enum AdKind { Banner, Interstitial, Video, Icon }
+    public enum AdKind { }
 }
 
 namespace AdUnion.Data
 {
-    /// <summary>One ad placement: its id and kind.</summary>
-    public class AdPlacement
-    {
-        public string id;
-        public AdUnion.AdKind kind;
-    }
+    /// <summary>One ad placement.</summary>
+    public class AdPlacement { }
 }

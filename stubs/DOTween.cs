@@ -31,14 +31,7 @@ namespace DG.Tweening
         internal bool autoKill = true;
         internal TweenCallback onComplete;
         internal float elapsed;
-        internal bool started, completed, killed, nested;
-
-        /// <summary>Stops the tween where it is; OnComplete is not called.</summary>
-        public void Kill()
-        {
-            killed = true;
-            TweenRunner.Remove(this);
-        }
+        internal bool started, completed, nested;
 
         internal float FullDuration { get { return loops < 0 ? float.PositiveInfinity : duration * loops; } }
 
@@ -127,7 +120,7 @@ namespace DG.Tweening
 
         Sequence Place(Tween t, float at)
         {
-            if (t == null || t.nested || t.killed) return this;
+            if (t == null || t.nested) return this;
             t.nested = true;
             TweenRunner.Remove(t);
             if (t.loops < 0) t.loops = 1;
@@ -143,7 +136,7 @@ namespace DG.Tweening
             for (int i = 0; i < children.Count; i++)
             {
                 Tween child = children[i];
-                if (child.killed || (!child.started && time < starts[i])) continue;
+                if (!child.started && time < starts[i]) continue;
                 float full = child.FullDuration;
                 bool done = time - starts[i] >= full - Slack;
                 child.GoTo(done ? full : Math.Clamp(time - starts[i], 0f, full));
@@ -185,7 +178,7 @@ namespace DG.Tweening
         /// <summary>true: the tween runs on unscaled time, so it goes on while Time.timeScale is 0.</summary>
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.unscaled = isIndependentUpdate; return t; }
 
-        /// <summary>false keeps a finished tween alive (at its end) until it is killed.</summary>
+        /// <summary>false keeps a finished tween alive (at its end).</summary>
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween { t.autoKill = autoKillOnCompletion; return t; }
 
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
@@ -307,7 +300,7 @@ namespace DG.Tweening
         {
             foreach (Tween t in live.ToArray())
             {
-                if (t.killed || t.completed || !live.Contains(t)) continue;
+                if (t.completed || !live.Contains(t)) continue;
                 if (!t.TargetsAlive())
                 {
                     live.Remove(t);
@@ -318,7 +311,7 @@ namespace DG.Tweening
                 bool done = t.elapsed >= full - Tween.Slack;
                 try { t.GoTo(done ? full : t.elapsed); }
                 catch (Exception e) { Debug.LogException(e); }
-                if (t.killed || !done) continue;
+                if (!done) continue;
                 t.completed = true;
                 if (t.autoKill) live.Remove(t);
                 Tween.Call(t.onComplete);

@@ -43,7 +43,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
         public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
         public static void DrawLine(Vector3 start, Vector3 end) { }
@@ -121,7 +120,7 @@ namespace UnityEngine
         public static void DeleteAll() { values.Clear(); }
     }
 
-    public enum KeyCode { None, Escape, Space, Return, Backspace }
+    public enum KeyCode { Escape }
 
     public static class Input
     {
@@ -173,8 +172,6 @@ namespace UnityEngine
             var o = Engine.LoadResource(path);
             return o != null && systemTypeInstance.IsInstanceOfType(o) ? o : null;
         }
-        public static Object Load(string path) { return Engine.LoadResource(path); }
-        public static T Load<T>(string path) where T : Object { return Engine.LoadResource(path) as T; }
     }
 
     public class YieldInstruction { }

@@ -468,7 +468,7 @@ namespace UnityEngine
 
         // ---------------------------------------------------------------- Instantiate
 
-        internal static Object Clone(Object original, Transform parent, bool placed, Vector3 position, Quaternion rotation)
+        internal static Object Clone(Object original, Transform parent)
         {
             if (ReferenceEquals(original, null)) throw new ArgumentException("The Object you want to instantiate is null.");
             var sourceGo = original is Component ? ((Component)original).gameObject : original as GameObject;
@@ -487,7 +487,6 @@ namespace UnityEngine
                     if (from != null && !(from is Transform)) CopyFields(from, (Component)pair.Value, map);
                 }
                 if (parent != null) copy.transform.SetParent(parent, false);
-                if (placed) { copy.transform.position = position; copy.transform.rotation = rotation; }
             }
             finally { building--; }
             if (!copy.isAsset && building == 0) ActivateTree(copy);

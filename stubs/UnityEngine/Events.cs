@@ -63,9 +63,6 @@ namespace UnityEngine.Events
         List<UnityAction> Listeners { get { return listeners ?? (listeners = new List<UnityAction>()); } }
 
         public void AddListener(UnityAction call) { Listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { Listeners.Remove(call); }
-        /// <summary>Removes the listeners added with AddListener (not the persistent calls), as in Unity.</summary>
-        public void RemoveAllListeners() { Listeners.Clear(); }
 
         // Host side (the example's builders): calls wired as data, kept by Instantiate.
         public void AddPersistentListener(Object target, string method)

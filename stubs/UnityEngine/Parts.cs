@@ -43,23 +43,21 @@ namespace UnityEngine
     public class Sprite : Object
     {
         Rect _rect;
-        Texture2D _texture;
 
-        Sprite(string name, Rect rect, Texture2D texture) { this.name = name; _rect = rect; _texture = texture; }
+        Sprite(string name, Rect rect) { this.name = name; _rect = rect; }
 
         public Rect rect { get { return _rect; } }
-        public Texture2D texture { get { return _texture; } }
 
         /// <summary>Host side: a sprite of the given size (what Image.SetNativeSize uses).</summary>
         public static Sprite Create(string name, float width, float height)
         {
-            return new Sprite(name, new Rect(0f, 0f, width, height), null);
+            return new Sprite(name, new Rect(0f, 0f, width, height));
         }
 
         /// <summary>A sprite showing the given part of a texture.</summary>
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite(texture != null ? texture.name : "", rect, texture);
+            return new Sprite(texture != null ? texture.name : "", rect);
         }
     }
 
@@ -74,9 +72,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         [SerializeField] Material m_Material;
-        [SerializeField] bool m_Enabled = true;
-
-        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 
         public Material material { get { return m_Material; } set { m_Material = value; } }
     }
@@ -98,7 +93,6 @@ namespace UnityEngine
         [SerializeField] AudioClip m_Clip;
         [SerializeField] float m_Volume = 1f;
         [SerializeField] bool m_Loop;
-        [SerializeField] bool m_Mute;
 
         bool playing, paused;
         float playedTime;        // unscaled seconds the clip has played
@@ -107,7 +101,6 @@ namespace UnityEngine
         public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
         public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
-        public bool mute { get { return m_Mute; } set { m_Mute = value; } }
 
         public bool isPlaying { get { return (playing && !paused) || oneShotLeft > 0f; } }
 
@@ -128,8 +121,6 @@ namespace UnityEngine
         }
 
         public void Pause() { if (playing) paused = true; }
-
-        public void UnPause() { paused = false; }
 
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
         {
@@ -152,11 +143,7 @@ namespace UnityEngine
     // ---- Animator -----------------------------------------------------------------------------
 
     /// <summary>An animator controller asset; the stand-in runs no state machine from it.</summary>
-    public class RuntimeAnimatorController : Object
-    {
-        /// <summary>Host side: a controller with a name.</summary>
-        public RuntimeAnimatorController(string name) { this.name = name; }
-    }
+    public class RuntimeAnimatorController : Object { }
 
     public struct AnimatorStateInfo
     {
@@ -287,15 +274,13 @@ namespace UnityEngine
     /// Texture2D, sized from a PNG header when the file is one); any other URL fails, as there is
     /// no network here. Yielded in a coroutine, it is a nested routine that has already ended.
     /// </summary>
-    public class WWW : IEnumerator, IDisposable
+    public class WWW : IEnumerator
     {
-        readonly string _url;
         readonly byte[] _bytes = new byte[0];
         readonly string _error;
 
         public WWW(string url)
         {
-            _url = url;
             if (url == null || !url.StartsWith("file:", StringComparison.OrdinalIgnoreCase))
             {
                 _error = "no network: " + url;
@@ -305,12 +290,8 @@ namespace UnityEngine
             catch (Exception e) { _error = "cannot read " + url + ": " + e.Message; }
         }
 
-        public string url { get { return _url; } }
-        public bool isDone { get { return true; } }
         /// <summary>Null when the download worked, else what went wrong.</summary>
         public string error { get { return _error; } }
-        public byte[] bytes { get { return _bytes; } }
-        public string text { get { return System.Text.Encoding.UTF8.GetString(_bytes); } }
 
         public Texture2D texture
         {
@@ -332,7 +313,5 @@ namespace UnityEngine
         object IEnumerator.Current { get { return null; } }
         bool IEnumerator.MoveNext() { return false; }
         void IEnumerator.Reset() { }
-
-        public void Dispose() { }
     }
 }

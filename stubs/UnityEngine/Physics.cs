@@ -63,7 +63,6 @@ namespace UnityEngine
 
         public Collider collider { get; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
     }
 
     public struct RaycastHit
@@ -326,10 +325,6 @@ namespace UnityEngine
     public struct ClothSphereColliderPair
     {
         public SphereCollider first;
-        public SphereCollider second;
-
-        public ClothSphereColliderPair(SphereCollider a) { first = a; second = null; }
-        public ClothSphereColliderPair(SphereCollider a, SphereCollider b) { first = a; second = b; }
     }
 
     // The net's cloth. Data only: nothing is simulated.
