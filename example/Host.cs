@@ -57,7 +57,9 @@ public static class Host
 
     public static void Key(string name)
     {
-        Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), name, true));
+        KeyCode key;
+        if (Enum.TryParse(name, true, out key)) Engine.PressKey(key);
+        else Console.WriteLine("the game takes no key " + name);
         Engine.Step(Frame);
     }
 
