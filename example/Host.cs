@@ -34,7 +34,11 @@ public static class Host
         var handlers = go.GetComponents<IPointerClickHandler>();
         if (handlers.Length == 0) { Console.WriteLine("nothing to click at " + path); return false; }
         var data = new PointerEventData(EventSystem.current) { pointerPress = go };
-        foreach (var h in handlers) h.OnPointerClick(data);
+        foreach (var h in handlers)
+        {
+            try { h.OnPointerClick(data); }
+            catch (Exception e) { Debug.LogException(e); }
+        }
         Engine.Step(Frame);
         return true;
     }
