@@ -232,7 +232,7 @@ public static partial class Scenes
         offer._stayTime = 5f;
         offer._extraCost = 5;
         PButton("Button_Use", extra.transform, offer, "Use");
-        PButton("Button_No", extra.transform, offer, "NoUse").onClick.AddPersistentListener(menus, "CloseSubPanel", extra);
+        PButton("Button_No", extra.transform, offer, "NoUse");
 
         // The result: the common panel (high-score tag after its entry clip) and the mode's own.
         var overUI = PanelWith<SingleGameOverUIManager>("Panel_GameOver", t, out c._gameOverMenu);

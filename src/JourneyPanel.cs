@@ -73,7 +73,8 @@ public class JourneyPanel : MonoBehaviour
         }
 
         // 将当前玩家等级定位到界面当前位置
-        int current = GlobalData.share.GetCurrentJourneyLevel();
+        // Once the last stage is cleared the progress is one past it; the map stays on the last.
+        int current = Mathf.Clamp(GlobalData.share.GetCurrentJourneyLevel(), 1, levelCount);
         // Zero-based page of a one-based stage. Example: stage 29 is page 0 and stage 30 is page
         // 1.
         int pageIndex = current / 29 + ((current % 29 == 0) ? 0 : 1) - 1;

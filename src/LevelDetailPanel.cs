@@ -102,7 +102,8 @@ public class LevelDetailPanel : MonoBehaviour
             closeButton.interactable = false;
 
             energyTag.gameObject.SetActive(true);
-            energyTag.DOMove(energyBg.position, 1).SetEase(Ease.InBack).SetAutoKill(true).OnComplete(() =>
+            // On unscaled time, so it also ends when the stage panel opens over a paused game.
+            energyTag.DOMove(energyBg.position, 1).SetEase(Ease.InBack).SetUpdate(true).SetAutoKill(true).OnComplete(() =>
             {
                 StartGame();
             });

@@ -13,7 +13,7 @@ public class MenuSceneCore : MonoBehaviour
     void Start()
     {
         // Reads the menu picked before this scene loaded, so MainMenuManager.share must already be
-        // set. Any unlisted value falls back to the main menu.
+        // set. Any unlisted value falls back to the main menu, and so does the next visit.
         switch (MainMenuManager.share.currentMenu) {
             case MenuType.Main:
                 _menuManager.OpenPanel(_mainMenu);
@@ -31,6 +31,7 @@ public class MenuSceneCore : MonoBehaviour
                 _menuManager.OpenPanel(_mainMenu);
                 break;
         }
+        MainMenuManager.share.currentMenu = MenuType.Main;
     }
 
     void OnEnable()

@@ -96,7 +96,7 @@ public class MissionSucceed : MonoBehaviour
         // why the toast shows gameReward + 1: a bonus of 100 with gameReward 2 adds 200 and reads
         // "3 times".
         int coinBonus = bonus * Adunion4Unity.gameReward;
-        GlobalData.share.AddUserMoney(MoneyType.Coin, coinBonus);
+        GlobalData.share.AddUserMoney(_level.bonusType == LevelBonusType.Cash ? MoneyType.Cash : MoneyType.Coin, coinBonus);
         Adunion4Unity.Instance.Toast ("Congratualtion! Get " + (Adunion4Unity.gameReward + 1) + " times reward!");
 	}
 }

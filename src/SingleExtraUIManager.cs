@@ -105,7 +105,9 @@ public class SingleExtraUIManager : MonoBehaviour
 
     public void NoUse()
     {
-        GameController.share.GameOver();
+        SingleModelController controller = (SingleModelController)GameController.share;
+        controller.GameOver();
+        controller._menuManager.CloseSubPanel(controller._extraMenu);
     }
 
     public void Use()
@@ -144,7 +146,7 @@ public class SingleExtraUIManager : MonoBehaviour
     public void VideoCallback_Extra()
     {
         int useBall = GameController.share._gameModel != GameModel.TIME ? _extraBall : _extraTime;
-        GameController.share.Relive(useBall, false);
+        GameController.share.Relive(useBall, true);
     }
 
     

@@ -267,6 +267,7 @@ public class SingleModelController : GameController
 		while (!_isTimeOut)
 		{
 			yield return new WaitForSeconds(1.0f);
+			if (_isTimeOut) break;
 			LeftTime -= 1;
 			if (LeftTime > 0 && LeftTime <= 5)
 			{
@@ -295,6 +296,12 @@ public class SingleModelController : GameController
 	public void Retry(int i)
     {
         GameSoundController.share.PlayJump(0);
+		// With no stage (a free mode or a mission) the round restarts at once.
+		if (curLevel == null)
+		{
+			StartGame();
+			return;
+		}
 
 		GameObject levelStart = Instantiate(_levelStartPanelPrefab) as GameObject;
 		levelStart.transform.SetParent(_canvas);
@@ -519,6 +526,9 @@ public class SingleModelController : GameController
 		{
 			GlobalData.share.SingleRecordFlush(_singleType, _player.Score);
 		}
+		// A FailedShots task fails on reaching its limit; a round that ends under it finishes it.
+		if (_isTaskMode && !_isTaskFinished && _currentTask.targetType == TaskTargetType.FailedShots
+			&& _player.Shots - _player.Goals < _currentTask.target) TaskFinished();
 		// The guide's game is over, so the player is no longer new.
 		if (GameManager.share.playMode == ControllerMode.NewGuide) PlayerPrefs.SetInt("New_Guide", 0);
 	}
@@ -831,7 +841,7 @@ public class SingleModelController : GameController
             levelBonus = curLevel.bonusCount / 10;
         }
 
-        GlobalData.share.AddUserMoney(MoneyType.Coin, levelBonus);
+        GlobalData.share.AddUserMoney(curLevel.bonusType == LevelBonusType.Cash ? MoneyType.Cash : MoneyType.Coin, levelBonus);
 
         int i = GlobalData.share.GetCurrentJourneyLevel();
         // Only the current journey level advances progress, uploads to the leaderboard and grants

@@ -218,13 +218,13 @@ public class CourtTests
         Host.Wait(4.5f);
         Assert.Equal("14", Side.Text("Panel_Game/Panel_Time/Text_Time"));
 
-        GameSDKManager.AdFill = false;
         Host.Wait(15.5f);
-        Assert.True(Side.Shows("Panel_Extra/_costBg"));
+        Assert.True(Side.Shows("Panel_Extra/_costBg"));           // one video revive a round: now the cash price
         Side.Click("Panel_Extra/Button_Use");           // no cash: the shop opens, the offer stays
         Assert.True(GameObject.Find("Canvas/Shop") != null);
         Assert.True(Side.Shows("Panel_Extra"));
         for (int i = 0; i < 330 && !Side.Shows("Panel_GameOver"); i++) Engine.Step(Host.Frame); // the offer's countdown ends the game
+        Assert.False(Side.Shows("Panel_Extra"));
         int coins = GlobalData.share.GetUserMoney(MoneyType.Coin);
         Assert.Equal(score.ToString(), Side.Text("Panel_GameOver/Text_Info0"));
         Assert.Equal(score, PlayerPrefs.GetInt("SR_Attack"));
@@ -275,9 +275,9 @@ public class CourtTests
         Assert.Equal(Color.red, game.ballText.color);
         Assert.Equal(5, angles.Count);
         Assert.False(Side.Shows("Panel_GameOver"));
-        Side.Shoot(0.2f, 900f, 3.5f);
-        Assert.Equal("0", Side.Text("Panel_GameOver/Result/_goalsText"));
-        Assert.Equal("25", Side.Text("Panel_GameOver/Result/_shotsText"));
+        Side.Shoot(0.2f, 540f, 3.5f);
+        Assert.Equal("1", Side.Text("Panel_GameOver/Result/_goalsText"));
+        Assert.Equal(Side.Game.GetReward(), GlobalData.share.GetUserMoney(MoneyType.Coin));   // paid once
     }
 
     [Fact]
@@ -330,6 +330,11 @@ public class CourtTests
         Assert.False(Side.Shows("Panel_Pause"));
         Host.Wait(2f);
         Assert.NotEqual(left, Side.Text("Panel_Game/Panel_Time/Text_Time"));
+        Side.Click("Panel_Game/Button_Pause");
+        Side.Click("Panel_Pause/Button_Replay");                   // the round starts again
+        Host.Wait(3.5f);
+        Assert.Equal("0", Side.Text("Panel_Game/Text_Score"));
+        Assert.Equal("60", Side.Text("Panel_Game/Panel_Time/Text_Time"));
         Side.Click("Panel_Game/Button_Pause");
         Side.Click("Panel_Pause/Button_Home");
         Host.Wait(0.2f);

@@ -97,6 +97,13 @@ public class JourneyTests
         Assert.Equal("title0", Reach.Find(Detail + "/titleImage").GetComponent<Image>().sprite.name);
         Host.Click(Detail + "/Button_Close");
         Assert.Empty(Reach.Find(Map).GetComponentsInChildren<LevelDetailPanel>(true));
+
+        // All 30 stages cleared (progress one past the last): the marker stands on stage 30 (page 1).
+        PlayerPrefs.SetInt("Journey_level", 31);
+        GameSceneManager.share.GotoLevelScene(30, -1);
+        Host.Wait(0.2f);
+        target = StageButton(30).transform.localPosition.y + 190f + 1920f;
+        Assert.InRange(Reach.Find(Map + "/Scroll/Content/CurrentTag").transform.localPosition.y, target, target + 10f);
     }
 
     [Fact]
@@ -204,29 +211,33 @@ public class JourneyTests
     public void StageClearPaysAdvancesAndReturnsToTheNextStage()
     {
         Random.InitState(1);
-        Menu();
-        StartStage(1);
-        Assert.Equal("S2", Engine.ActiveScene);
-        Assert.Contains("Reach score above", Reach.TextAt(Ctl + "/Panel_MissionDisplay/_descText"));
-        Assert.Equal("100", Reach.TextAt(Ctl + "/Panel_MissionDisplay/_rewardText"));
+        Menu(10);
+        GameSceneManager.share.GotoMainMenuScene(MenuType.Missions);   // a page picked on an earlier visit
+        Host.Wait(0.2f);
+        Host.Click("Canvas/Panel_Missions/Button_Back");
+        StartStage(10);
+        Assert.Equal("S1", Engine.ActiveScene);
+        Assert.Contains("Score goals at least", Reach.TextAt(Ctl + "/Panel_MissionDisplay/_descText"));
+        Assert.Equal("5", Reach.TextAt(Ctl + "/Panel_MissionDisplay/_rewardText"));
         Assert.Equal(0f, Time.timeScale);
         Host.Click(Ctl + "/Panel_MissionDisplay/Button_Play");
         Host.Wait(3.5f);
         Shoot(1);
-        Assert.Matches("^<color=#fadd07>[23]</color>/9$", Reach.TextAt(Ctl + "/Panel_Game/LevelTarget/levelTargetText"));
+        Assert.Equal("<color=#fadd07>1</color>/4", Reach.TextAt(Ctl + "/Panel_Game/LevelTarget/levelTargetText"));
         Shoot(3);
-        Assert.Equal("+100", Reach.TextAt(Ctl + "/Panel_MissionSucceed/_rewardText"));
-        Assert.Equal(100, Coins);
-        Assert.Equal(2, PlayerPrefs.GetInt("Journey_level"));
+        Assert.Equal("+5", Reach.TextAt(Ctl + "/Panel_MissionSucceed/_rewardText"));
+        Assert.Equal(5, GlobalData.share.GetUserMoney(MoneyType.Cash));   // the stage's bonus is cash
+        Assert.Equal(11, PlayerPrefs.GetInt("Journey_level"));
         Assert.Equal(10, EnergyAssistant.share.EnergyCount);
         Assert.True(Reach.Find(Ctl + "/Panel_MissionSucceed/RateDialog").activeSelf);
         Host.VideoIcon();
-        Assert.Equal(100 + 100 * Adunion4Unity.gameReward, Coins);
+        Assert.Equal(5 + 5 * Adunion4Unity.gameReward, GlobalData.share.GetUserMoney(MoneyType.Cash));
+        Assert.Equal(0, Coins);
 
         Host.Click(Ctl + "/Panel_MissionSucceed/Button_Next");
         Host.Wait(2.5f);
-        Assert.Equal("Stage 2", Reach.TextAt(Detail + "/stageText"));
-        Assert.Equal("_passSprite", StageButton(1).image.sprite.name);
+        Assert.Equal("Stage 11", Reach.TextAt(Detail + "/stageText"));
+        Assert.Equal("_passSprite", StageButton(10).image.sprite.name);
     }
 
     [Fact]
@@ -265,7 +276,11 @@ public class JourneyTests
         Host.Click(Ctl + "/Panel_Game/Button_Pause");
         Host.Click(Ctl + "/Panel_Pause/Button_Replay");
         Host.Click("Canvas/LevelDetailPanel(Clone)/Button_Close");
-        Host.Click(Ctl + "/Panel_Pause/Button_Continue");
+        Host.Click(Ctl + "/Panel_Pause/Button_Replay");
+        Host.Click("Canvas/LevelDetailPanel(Clone)/Button_Play");
+        Host.Wait(4.5f);
+        Assert.Equal(7, EnergyAssistant.share.EnergyCount);
+        Assert.Equal("60", Reach.TextAt(Ctl + "/Panel_Game/Panel_Time/Text_Time"));
         Host.Wait(70f);
         Host.Click(Ctl + "/Panel_MissionFailed/Button_Home");
         Host.Wait(0.2f);
@@ -291,7 +306,7 @@ public class JourneyTests
     }
 
     [Fact]
-    public void FailedShotsFailTheMissionAndSkipPaysCostAndReward()
+    public void FailedShotsFailTheMissionAtTheLimitOrFinishItUnderAndSkipPays()
     {
         Missions(1, 2, 3, 4, 5, 6);
         GlobalData.share.AddUserMoney(MoneyType.Coin, 300);
@@ -303,6 +318,16 @@ public class JourneyTests
         Assert.Equal(300 - 250 + 500, Coins);
         Assert.Equal("True", PlayerPrefs.GetString("Mission_GetBonus_7"));
         Assert.Equal("Mission 8", Reach.TextAt(Row + "/Text_Title"));
+
+        // Two misses in the whole round: the clock runs out under the limit and the mission is done.
+        Missions(1, 2, 3, 4, 5, 6);
+        Host.Click(Row + "/Panel_Todo/Button_Go");
+        Host.Wait(6.5f);
+        Shoot(2, false);
+        Host.Wait(56f);
+        Host.Click(Ctl + "/Panel_Extra/Button_No");
+        Assert.True(Reach.Find(Ctl + "/Panel_MissionSucceed").activeSelf);
+        Assert.Equal("True", PlayerPrefs.GetString("Mission_7"));
     }
 
     [Fact]
