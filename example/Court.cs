@@ -112,6 +112,7 @@ public static partial class Scenes
         court.hoop = hoop;
         hoop._playerTargetPos = Make("PlayerTarget", hoop.transform).transform;
         hoop._edgeColors = new[] { new Color(1f, 0.9f, 0f), new Color(0f, 1f, 0f), Color.red };
+        hoop._probs = new[] { 34, 33, 33 };   // the rainbow's odds: the three score tiers (+2, +4, +6)
         hoop._bonusSprites = new Sprite[5];
         for (int i = 0; i < 5; i++) hoop._bonusSprites[i] = Sprite.Create("bonus" + i, 64f, 64f);
         hoop._goalEffects = new ParticleSystem[3];

@@ -26,10 +26,33 @@ public static class Host
 
     public static void Wait(float seconds) { Engine.Advance(seconds); }
 
+    /// <summary>
+    /// The active object at PATH, as GameObject.Find finds it; a step NAME#N (below the first) takes
+    /// the N-th child of that name, counted from 1 in sibling order, so rows that repeat can be named.
+    /// </summary>
+    public static GameObject Find(string path)
+    {
+        var steps = path.Split('/');
+        int first = Array.FindIndex(steps, s => s.Contains('#'));
+        if (first < 1) return GameObject.Find(path);
+        var parent = GameObject.Find(string.Join("/", steps, 0, first));
+        Transform t = parent == null ? null : parent.transform;
+        for (int i = first; i < steps.Length && t != null; i++)
+        {
+            var nameAt = steps[i].Split('#');
+            int n = nameAt.Length > 1 ? int.Parse(nameAt[1]) : 1;
+            Transform found = null;
+            foreach (Transform child in t)
+                if (child.name == nameAt[0] && --n == 0) { found = child; break; }
+            t = found;
+        }
+        return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
+    }
+
     /// <summary>Clicks the active object at PATH: a Button's onClick or any IPointerClickHandler.</summary>
     public static bool Click(string path)
     {
-        var go = GameObject.Find(path);
+        var go = Find(path);
         if (go == null) { Console.WriteLine("no active object " + path); return false; }
         var handlers = go.GetComponents<IPointerClickHandler>();
         if (handlers.Length == 0) { Console.WriteLine("nothing to click at " + path); return false; }

@@ -55,9 +55,7 @@ public static partial class Scenes
 
     static PageView Pages(Transform panel)
     {
-        var view = Make<PageView>("PageView", panel);
-        view.gameObject.AddComponent<PageSwipe>().view = view;
-        return view;
+        return Make<PageView>("PageView", panel);
     }
 
     /// <summary>The classic search: both fees drain into the pot, then the court loads.</summary>
@@ -120,26 +118,5 @@ public static partial class Scenes
         foreach (var medal in slot._medals) medal.gameObject.SetActive(false);
         slot._grayColor = new Color(0.5f, 0.5f, 0.5f, 1f);
         return slot;
-    }
-}
-
-/// <summary>
-/// The host's stand-in for dragging the card strip: a sideways swipe of over 100 pixels turns to
-/// the next or the previous card. The cards are named Card1..Card5 so a tap can name one.
-/// </summary>
-public class PageSwipe : MonoBehaviour
-{
-    public PageView view;
-    int index;
-    float startX;
-
-    void Update()
-    {
-        var pages = view.GetPageList();
-        for (int i = 0; i < pages.Count; i++) pages[i].name = "Card" + (i + 1);
-        if (Input.GetMouseButtonDown(0)) startX = Input.mousePosition.x;
-        if (!Input.GetMouseButtonUp(0) || Mathf.Abs(Input.mousePosition.x - startX) < 100f) return;
-        index = Mathf.Clamp(index + (Input.mousePosition.x < startX ? 1 : -1), 0, pages.Count - 1);
-        view.SetPage(index, true);
     }
 }

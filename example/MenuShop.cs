@@ -118,13 +118,10 @@ public static partial class Scenes
         reward.coinCD = CD("CoinCD", reward.transform, "CoinVideoCD", 600f);
         reward.cashCD = CD("CashCD", reward.transform, "CashVideoCD", 1800f);
         reward.rewardEntry = Button("Button_Reward", main, () => m.manager.OpenSubPanel(level.rewardCenter)).gameObject;
+        reward.levelScene = level;
         var center = level.rewardCenter.transform;
-        var watch = Button("Button_Video", center, () =>
-        {
-            Adunion4Unity.Instance.ShowVideoAd("20");
-            AdVedioCallBack.Instance.SetCallback(level.VideoCallback_First);
-        });
-        watch.onClick.AddPersistentListener(reward.coinCD, "StartCD");
+        Button("Button_CoinVideo", center, null).onClick.AddPersistentListener(reward, "CoinVideoBtnCallback");
+        Button("Button_CashVideo", center, null).onClick.AddPersistentListener(reward, "CashVideoBtnCallback");
         Button("Button_Close", center, () => m.manager.CloseSubPanel(level.rewardCenter));
 
         // Facebook dialog and its friends ranking.

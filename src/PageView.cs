@@ -15,6 +15,25 @@ public class PageView : MonoBehaviour
 	public event System.Action<int> OnPageChanged = (i) => { };
 
 	private List<GameObject> _pageList = new List<GameObject>();
+	private int _currentPage;
+	private float _dragStartX;
+
+	/// <summary>
+	/// A sideways drag of over 100 pixels turns to the next page (dragged left) or the previous one.
+	/// </summary>
+	void Update()
+	{
+		if (Input.GetMouseButtonDown(0))
+		{
+			_dragStartX = Input.mousePosition.x;
+		}
+		if (!Input.GetMouseButtonUp(0) || Mathf.Abs(Input.mousePosition.x - _dragStartX) < 100f)
+		{
+			return;
+		}
+		int next = _currentPage + (Input.mousePosition.x < _dragStartX ? 1 : -1);
+		SetPage(Mathf.Clamp(next, 0, _pageList.Count - 1), true);
+	}
 
 	public void InitPageWithList(List<GameObject> list)
 	{
@@ -32,6 +51,7 @@ public class PageView : MonoBehaviour
 	/// </summary>
 	public void SetPage(int index, bool animated)
 	{
+		_currentPage = index;
 		for (int i=0; i<_pageList.Count; ++i)
 		{
 			Vector3 pos = new Vector3((i - index) * pageWidth, 0f, 0f);

@@ -8,6 +8,7 @@ public class RewardCore : MonoBehaviour
     public CDManager cashCD;
 
     public GameObject rewardEntry;
+    public LevelScene levelScene;
 
     public int coinVideoMaxTimes = 3;
     public int cashVideoMaxTimes = 1;
@@ -53,6 +54,31 @@ public class RewardCore : MonoBehaviour
         // videos still leaves the entry shown.
         bool isAllGeted = CashVideoTimes >= cashVideoMaxTimes && CoinVideoTimes >= coinVideoMaxTimes;
         return isAllGeted;
+    }
+
+    /// <summary>
+    /// The reward center's coin video and cash video. Nothing shows while that kind's cooldown runs
+    /// or today's count of it is used up; a watched video pays through LevelScene, counts once and
+    /// starts the cooldown.
+    /// </summary>
+    public void CoinVideoBtnCallback() {
+        ShowVideo(coinCD, CoinVideoTimes, coinVideoMaxTimes, () => CoinVideoTimes += 1);
+    }
+
+    public void CashVideoBtnCallback() {
+        ShowVideo(cashCD, CashVideoTimes, cashVideoMaxTimes, () => CashVideoTimes += 1);
+    }
+
+    void ShowVideo(CDManager cd, int times, int maxTimes, System.Action count) {
+        if (cd.CheckCD() || times >= maxTimes) {
+            return;
+        }
+        Adunion4Unity.Instance.ShowVideoAd("20");
+        AdVedioCallBack.Instance.SetCallback(() => {
+            levelScene.VideoCallback_First();
+            count();
+            cd.StartCD();
+        });
     }
 
     private void Update() {

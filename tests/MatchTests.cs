@@ -15,7 +15,7 @@ public class MatchTests
         Host.Wait(0.5f);
     }
 
-    static bool Active(string path) { return GameObject.Find(path) != null; }
+    static bool Active(string path) { return Host.Find(path) != null; }
     static int Coins() { return PlayerPrefs.GetInt("Coin_Count"); }
     static int Number(string path) { return int.Parse(Reach.TextAt(path)); }
 
@@ -47,26 +47,26 @@ public class MatchTests
     public void ClassicCardsShowTheirTermsAndTurn()
     {
         Menu("Button_Classic", 50);
-        Assert.Equal("500", Reach.TextAt(Classic + "Card2/Front/Text_Fee"));
-        Assert.Equal("1,000", Reach.TextAt(Classic + "Card2/Front/Text_Prize"));
-        int online = int.Parse(Reach.TextAt(Classic + "Card2/Front/Text_Online"));
+        Assert.Equal("500", Reach.TextAt(Classic + "Card(Clone)#2/Front/Text_Fee"));
+        Assert.Equal("1,000", Reach.TextAt(Classic + "Card(Clone)#2/Front/Text_Prize"));
+        int online = int.Parse(Reach.TextAt(Classic + "Card(Clone)#2/Front/Text_Online"));
         Assert.InRange(online, 100, 1999);
 
-        Host.Click(Classic + "Card1/Front/Button_Info");
+        Host.Click(Classic + "Card(Clone)/Front/Button_Info");
         Host.Wait(0.5f);
-        Assert.Equal("Player who scores the most points in 60 seconds wins.", Reach.TextAt(Classic + "Card1/Back/Text_Desc"));
+        Assert.Equal("Player who scores the most points in 60 seconds wins.", Reach.TextAt(Classic + "Card(Clone)/Back/Text_Desc"));
         Host.Swipe(900, 1000, 200, 1000);   // to card 2: card 1 turns to its front
         Host.Wait(0.5f);
-        Assert.True(Active(Classic + "Card1/Front"));
+        Assert.True(Active(Classic + "Card(Clone)/Front"));
 
-        Host.Click(Classic + "Card2/Front/Button_Info");
+        Host.Click(Classic + "Card(Clone)#2/Front/Button_Info");
         Host.Wait(0.5f);
-        Host.Click(Classic + "Card2");      // a tap on the back only turns it
+        Host.Click(Classic + "Card(Clone)#2");      // a tap on the back only turns it
         Host.Wait(0.5f);
-        Assert.True(Active(Classic + "Card2/Front"));
+        Assert.True(Active(Classic + "Card(Clone)#2/Front"));
         Assert.False(Active("Canvas/Classic_Match"));
 
-        Host.Click(Classic + "Card2");      // 50 coins of 500: the coin shop
+        Host.Click(Classic + "Card(Clone)#2");      // 50 coins of 500: the coin shop
         Assert.True(Active("Canvas/Shop/Panel_Gold"));
         Assert.False(Active("Canvas/Classic_Match"));
     }
@@ -75,7 +75,7 @@ public class MatchTests
     public void ChampionshipCardWithoutCoinsOpensTheCoinShop()
     {
         Menu("Button_Championship", 100);
-        Host.Click("Canvas/Panel_CSSelect/PageView/Card1");
+        Host.Click("Canvas/Panel_CSSelect/PageView/Card(Clone)");
         Assert.True(Active("Canvas/Shop/Panel_Gold"));
         Assert.False(Active("Canvas/CS_Match"));
     }
@@ -84,7 +84,7 @@ public class MatchTests
     public void ClassicSearchDrainsTheFeesIntoThePot()
     {
         Menu("Button_Classic", 1000);
-        Host.Click(Classic + "Card1");
+        Host.Click(Classic + "Card(Clone)");
         Assert.True(Active("Canvas/Classic_Match/Button_Return"));
         Host.Wait(5f);
         Assert.Equal(1000, PlayerPrefs.GetInt("Coin_Count"));
@@ -100,7 +100,7 @@ public class MatchTests
     {
         Random.InitState(5);
         Menu("Button_Championship", 1000);
-        Host.Click("Canvas/Panel_CSSelect/PageView/Card1");
+        Host.Click("Canvas/Panel_CSSelect/PageView/Card(Clone)");
         Assert.True(Active("Canvas/CS_Match/Panel_Search"));
         Host.Wait(3.5f);
         Assert.Equal(800, PlayerPrefs.GetInt("Coin_Count"));
@@ -120,7 +120,7 @@ public class MatchTests
     {
         Random.InitState(3);
         Menu("Button_Classic", 1000);
-        Host.Click(Classic + "Card1");
+        Host.Click(Classic + "Card(Clone)");
         Play("ClassicController", true);
         Assert.Equal(900, Coins());
         int player = Number(Over + "Player/Text_Score"), computer = Number(Over + "Competitor/Text_Score");
@@ -141,7 +141,7 @@ public class MatchTests
         Menu("Button_Classic", 1000);
         ComputerNeverShoots();
         GlobalData.share._classicGameTime[0] = 5;
-        Host.Click(Classic + "Card1");
+        Host.Click(Classic + "Card(Clone)");
         Until(() => Active("ClassicController(Clone)/Panel_Game/Text_Time") && Number("ClassicController(Clone)/Panel_Game/Text_Time") == 10);
         Assert.Equal("0", Reach.TextAt("ClassicController(Clone)/Panel_Game/PlayerScore"));
         Host.Wait(1f);
@@ -156,13 +156,31 @@ public class MatchTests
         Assert.True(Active("Canvas/Panel_Main"));
     }
 
+    [Fact]
+    public void BoardGoalUnderTheRainbowScoresTwoPlusTheBonus()
+    {
+        Random.InitState(3);
+        Menu("Button_Classic", 1000);
+        ComputerNeverShoots();
+        Host.Click(Classic + "Card(Clone)");
+        Until(() => Active("ClassicController(Clone)/Text_CountDown"));
+        Until(() => !Active("ClassicController(Clone)/Text_CountDown"));
+        Host.Wait(0.6f);
+        for (int i = 0; i < 6 && !HoopCore.share.IsBonusShow; i++) { Host.Swipe(540, 400, 900, 784); Host.Wait(2.5f); }   // misses: no energy
+        int bonus = HoopCore.share.BonusValue;
+        Assert.True(bonus > 0);
+        Host.Swipe(540, 400, 540, 1168);                       // off the board
+        Host.Wait(2.5f);
+        Assert.Equal(2 + bonus, Number("ClassicController(Clone)/Panel_Game/PlayerScore"));
+    }
+
     const string Tips = Bracket + "TextDialog(Clone)/Text_Tips";
 
     static void StartChampionship(int setSeconds)
     {
         Menu("Button_Championship", 1000);
         GlobalData.share._touramentGameTime[0] = setSeconds;
-        Host.Click("Canvas/Panel_CSSelect/PageView/Card1");
+        Host.Click("Canvas/Panel_CSSelect/PageView/Card(Clone)");
     }
 
     /// <summary>Plays one best-of-three match and waits for the bracket it returns to.</summary>
@@ -220,7 +238,7 @@ public class MatchTests
         Host.Click(Bracket + "Button_Return");
         Host.Wait(0.5f);
         Host.Click("Canvas/Panel_Main/Button_Championship");
-        Host.Click("Canvas/Panel_CSSelect/PageView/Card1");
+        Host.Click("Canvas/Panel_CSSelect/PageView/Card(Clone)");
         Assert.True(Active("Canvas/CS_Match/Panel_Search"));
     }
 

@@ -21,11 +21,10 @@ public class ShopTests
         Host.Wait(0.2f);
     }
 
-    static void Tap(Component c, string button)
-    {
-        c.transform.Find(button).GetComponent<Button>().OnPointerClick(null);
-        Engine.Step(Host.Frame);
-    }
+    /// <summary>Taps the active object at PATH as the player's `click` does (NAME#N: the N-th row of that name).</summary>
+    static void Tap(string path) { Assert.True(Host.Click(path)); }
+
+    const string BallRow = "Canvas/Shop/Panel_Items/Store/Scroll/Content/BallItem(Clone)";
 
     static string[] Texts(Component c) { return c.GetComponentsInChildren<Text>().Select(t => t.text).ToArray(); }
     static int Money(MoneyType type) { return GlobalData.share.GetUserMoney(type); }
@@ -49,7 +48,7 @@ public class ShopTests
         var coins = Reach.Find("Canvas/Shop/Panel_Gold/Store").GetComponentsInChildren<PurchaseItem>();
         Assert.Equal(new[] { "+20%", "1,000", "1,200", "$ 0.99" }, Texts(coins[0]));
         Assert.Equal(new[] { "+33%", "6,000", "8,000", "$ 4.99" }, Texts(coins[1]));
-        Tap(coins[1], "Button_Buy");
+        Tap("Canvas/Shop/Panel_Gold/Store/PurchaseItem(Clone)#2/Button_Buy");
         Host.Wait(1f);
         Assert.Equal(0, Money(MoneyType.Coin));
         Assert.Equal("coin_pack_2", Adunion4Unity.Instance.PendingPayment);
@@ -66,7 +65,7 @@ public class ShopTests
         Host.Click("Canvas/MoneyBar/Button_AddCash");
         var cash = Reach.Find("Canvas/Shop/Panel_Cash/Store").GetComponentsInChildren<PurchaseItem>();
         Assert.Equal(new[] { "+20%", "10", "12", "$ 0.99" }, Texts(cash[0]));
-        Tap(cash[0], "Button_Buy");
+        Tap("Canvas/Shop/Panel_Cash/Store/PurchaseItem(Clone)/Button_Buy");
         AdPayCallback.Instance.CompletePaymentForTest("cash_pack_1");
         Host.Wait(0.1f);
         Assert.Equal(12, Money(MoneyType.Cash));
@@ -97,19 +96,19 @@ public class ShopTests
         OpenBalls();
         Assert.Equal(new[] { "Fire", "Star" }, Balls("Standard"));
         Assert.Equal(new[] { "Sun" }, Balls("Premium"));
-        Tap(Row("Sun"), "Panel_Buy/Button_Buy");
+        Tap(BallRow + "/Panel_Buy/Button_Buy");
         Assert.True(Shown("Canvas/Panel_RewardCenter"));
         Host.Click("Canvas/Panel_RewardCenter/Button_Close");
 
         Assert.Equal(new[] { "Standard" }, Balls("Owned"));
         Assert.True(Row("Standard")._inUsingTag.activeSelf);
         Balls("Standard");
-        Tap(Row("Star"), "Panel_Buy/Button_Buy");
+        Tap(BallRow + "#2/Panel_Buy/Button_Buy");
         Host.Wait(1.2f);
         Assert.Equal(1000, Money(MoneyType.Coin));
         Assert.Equal(new[] { "Fire" }, Balls("Standard"));
         Assert.Equal(new[] { "Standard", "Star" }, Balls("Owned"));
-        Tap(Row("Star"), "Panel_Owned/Button_Use");
+        Tap(BallRow + "#2/Panel_Owned/Button_Use");
         Assert.Equal(4, PlayerPrefs.GetInt("Using_Ball_ID"));
         Assert.True(Row("Star")._inUsingTag.activeSelf);
         Assert.False(Row("Standard")._inUsingTag.activeSelf);
@@ -137,10 +136,10 @@ public class ShopTests
         var (standard, added100) = ThrowInTimeAttack();
         Menu(() => PlayerPrefs.SetInt("Coin_Count", 2000));
         OpenBalls();
-        Tap(Row("Fire"), "Panel_Buy/Button_Buy");
+        Tap(BallRow + "/Panel_Buy/Button_Buy");
         Host.Wait(1.2f);
         Balls("Owned");
-        Tap(Row("Fire"), "Panel_Owned/Button_Use");
+        Tap(BallRow + "#2/Panel_Owned/Button_Use");
         Host.Click("Canvas/Shop/Panel_Items/Button_Return");
         Host.Click("Canvas/Shop/Panel_Shop/Button_Return");
         var (fire, added110) = ThrowInTimeAttack();
@@ -154,7 +153,7 @@ public class ShopTests
     {
         Menu();
         Host.Click("Canvas/Panel_Main/Button_Reward");
-        Host.Click("Canvas/Panel_RewardCenter/Button_Video");   // LevelScene.VideoCallback_First
+        Host.Click("Canvas/Panel_RewardCenter/Button_CoinVideo");   // LevelScene.VideoCallback_First
         Assert.Equal(0, PlayerPrefs.GetInt("sun", 1));
         Assert.True(RewardCore.share.coinCD.IsInCD());
         Host.Click("Canvas/Panel_RewardCenter/Button_Close");
@@ -177,16 +176,42 @@ public class ShopTests
     }
 
     [Fact]
+    public void RewardCenterVideosCountAndCoolDownUntilTodaysAreWatched()
+    {
+        const string Center = "Canvas/Panel_RewardCenter/";
+        Menu();
+        RewardCore.share.coinCD._CD = 5f;                       // the scene's is ten minutes
+        Host.Click("Canvas/Panel_Main/Button_Reward");
+        Host.Click(Center + "Button_CoinVideo");                // the sun ball
+        Host.Click(Center + "Button_CoinVideo");                // cooling down: no video
+        Assert.Equal(1, RewardCore.share.CoinVideoTimes);
+        Assert.Equal(3, PlayerPrefs.GetInt("fire", 3));
+        for (int watched = 2; watched <= 4; watched++)
+        {
+            Host.Wait(5f);
+            Host.Click(Center + "Button_CoinVideo");            // the fourth: today's three are used up
+            Assert.Equal(System.Math.Min(watched, 3), RewardCore.share.CoinVideoTimes);
+        }
+        Assert.Equal(1, PlayerPrefs.GetInt("fire"));
+        Assert.True(Shown("Canvas/Panel_Main/Button_Reward"));
+        Host.Click(Center + "Button_CashVideo");
+        Assert.Equal(0, PlayerPrefs.GetInt("fire"));
+        Assert.True(RewardCore.share.cashCD.IsInCD());
+        Host.Wait(0.1f);
+        Assert.False(Shown("Canvas/Panel_Main/Button_Reward"));
+    }
+
+    [Fact]
     public void EnergyPacksSellForCoinsAndTheEnergyVideoGivesThree()
     {
         Menu(() => PlayerPrefs.SetInt("Coin_Count", 600));
         Host.Click("Canvas/MoneyBar/Button_AddEnergy");
         var packs = Reach.Find("Canvas/Shop/Panel_Energy/Store").GetComponentsInChildren<EnergyItem>();
         Assert.Equal(new[] { "+66%", "3", "5", "500" }, Texts(packs[0]));
-        Tap(packs[0], "Button_Buy");
+        Tap("Canvas/Shop/Panel_Energy/Store/EnergyItem(Clone)/Button_Buy");
         Assert.Equal("15/10", Reach.TextAt("Canvas/MoneyBar/Text_Energy"));
         Assert.Equal(100, Money(MoneyType.Coin));
-        Tap(packs[0], "Button_Buy");
+        Tap("Canvas/Shop/Panel_Energy/Store/EnergyItem(Clone)/Button_Buy");
         Assert.True(Shown("Canvas/Panel_RewardCenter"));
         Assert.Equal(15, EnergyAssistant.share.EnergyCount);
         Host.VideoIcon();
@@ -225,7 +250,7 @@ public class ShopTests
         {
             Menu(null, file);
             Host.Click("Canvas/Panel_Main/Button_Reward");
-            Host.Click("Canvas/Panel_RewardCenter/Button_Video");
+            Host.Click("Canvas/Panel_RewardCenter/Button_CoinVideo");
             Application.Quit();
             Menu(null, file);
             Assert.True(RewardCore.share.coinCD.CheckCD());

@@ -25,7 +25,7 @@ public static class Reach
 
     public static GameObject Find(string path)
     {
-        var go = GameObject.Find(path);
+        var go = Host.Find(path);
         Assert.True(go != null, "no active object " + path);
         return go;
     }
