@@ -26,6 +26,7 @@ public class BallStore : MonoBehaviour
         {
             DestroyImmediate(item);
         }
+        _itemList.Clear();
 
         _scroll.verticalNormalizedPosition = _currentNorPos;
     }

@@ -69,6 +69,8 @@ public class GameBMGController : MonoBehaviour {
 	}
 	
 	private void SmoothVolume(float to) {
+		// A new fade replaces the one still running, so two fades never pull against each other.
+		StopAllCoroutines();
 		StartCoroutine(VolumeTimer(to));
 	}
 	

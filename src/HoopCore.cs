@@ -49,8 +49,8 @@ public class HoopCore : MonoBehaviour {
         _timePercent = p3;
 
         // The score share is split evenly across the three score tiers, e.g. 30 gives 10 each;
-        // integer division drops any remainder, so the slots may sum below 100.
-        _probs = new int[] { p1 / 3, p1 / 3, p1 / 3, p2, p3 };
+        // the remainder of the division goes to the first tier, so no share is lost.
+        _probs = new int[] { p1 / 3 + p1 % 3, p1 / 3, p1 / 3, p2, p3 };
     }
     public void SetPercent(int[] probs)
     {

@@ -262,11 +262,12 @@ public class MultiModelController : GameController {
 			HoopCore core = HoopCore.share;
 			//彩虹得分奖励
 			if (core.IsBonusShow) {
-				// A score bonus adds BonusValue to the base 2; other bonus types leave combScore
-				// at 0.
+				// A score bonus adds BonusValue to the base 2; other bonus types score the base 2.
 				if (core.BonusType == HoopBonusType.SCORE) {
                     //2 + 奖励分
 					combScore = (2 + HoopCore.share.BonusValue) * player.ScoreFactor;
+				} else {
+					combScore = 2 * player.ScoreFactor;
 				}
 
 				//彩圈出卖效果

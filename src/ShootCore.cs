@@ -126,6 +126,7 @@ public class ShootCore : MonoBehaviour
 
     public void mouseBegin(Vector3 pos) {
         this.beginPos = pos;
+        this._curPos = pos;
     }
 
     public void mouseEnd() {

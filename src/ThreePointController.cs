@@ -14,9 +14,12 @@ public class ThreePointController : SingleModelController
 	private int _ballShoot = 0;
 	private bool _ballClear = false;
 
+	private Color _ballTextColor;
+
 	private void Awake()
 	{
 		GameController.share = this;
+		_ballTextColor = ballText.color;
 	}
 
 	private void OnEnable()
@@ -56,6 +59,10 @@ public class ThreePointController : SingleModelController
         {
             ballText.color = Color.red;
         }
+        else
+        {
+            ballText.color = _ballTextColor;
+        }
     }
 
 	#region 游戏体系运行
@@ -67,6 +74,7 @@ public class ThreePointController : SingleModelController
 		_pointIndex = 0;
 		_ballShoot = 0;
 		_ballClear = false;
+		UpdateBallText();
 
 		_rewardCond.ResetCond();
 

@@ -278,6 +278,9 @@ public class CourtTests
         Side.Shoot(0.2f, 540f, 3.5f);
         Assert.Equal("1", Side.Text("Panel_GameOver/Result/_goalsText"));
         Assert.Equal(Side.Game.GetReward(), GlobalData.share.GetUserMoney(MoneyType.Coin));   // paid once
+        Side.Click("Panel_GameOver/Result/Panel_ResultMenu/Button_Restart");
+        Assert.Equal("25 / 25", game.ballText.text);
+        Assert.NotEqual(Color.red, game.ballText.color);
     }
 
     [Fact]

@@ -415,6 +415,7 @@ public class ShopTests
         Host.Swipe(540f, 1500f, 540f, 1900f);    // long, but the ray meets only sky
         Assert.True(ball.isKinematic);
 
+        Host.Swipe(600f, 900f, 600f, 850f);      // a short drag down that ends where the next swipe's first move lands
         Host.Swipe(600f, 650f, 600f, 1850f);     // the first move, to 850 (the floor by the ring), is long enough
         Assert.False(ball.isKinematic);
         RaycastHit hit;
