@@ -1,4 +1,4 @@
-// Issue 4: the journey map, stage play, the missions list and energy.
+// The journey map, stage play, the missions list and energy.
 using DateTime = System.DateTime;
 using Convert = System.Convert;
 using UnityEngine;
