@@ -16,9 +16,7 @@ public class BallProfile
 
     public BallProfile GetClone()
     {
-        BallProfile profile = new BallProfile();
-        profile = (BallProfile)this.MemberwiseClone();
-        return profile;
+        return (BallProfile)this.MemberwiseClone();
     }
 
     public bool IsBuy

@@ -33,7 +33,7 @@ public class BallStore : MonoBehaviour
 
     private void CreateItem(BallProfile pf)
     {
-        GameObject GO = Instantiate(_itemPrefab) as GameObject;
+        GameObject GO = Instantiate(_itemPrefab);
         GO.transform.SetParent(_scroll.content);
         GO.transform.localScale = Vector3.one;
         GO.transform.localPosition = Vector3.zero;

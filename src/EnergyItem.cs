@@ -10,7 +10,7 @@ public class EnergyItem : MonoBehaviour
     public void InitItem(EnergyProfile p)
     {
         _profile = p;
-        int percent = (int)(100 * (p.nowCount - p.oldCount) / p.oldCount);
+        int percent = 100 * (p.nowCount - p.oldCount) / p.oldCount;
 
         _image.sprite = p.image;
         _image.SetNativeSize();

@@ -13,8 +13,6 @@ public class EnergyProfile
 
     public EnergyProfile GetClone()
     {
-        EnergyProfile profile = new EnergyProfile();
-        profile = (EnergyProfile)this.MemberwiseClone();
-        return profile;
+        return (EnergyProfile)this.MemberwiseClone();
     }
 }

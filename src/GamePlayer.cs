@@ -44,7 +44,7 @@ public class GamePlayer {
 			// Energy is clamped to 0..100 and the bar shows it as a 0..1 fraction, so 40 energy
 			// fills 0.4 of the bar.
 			_energy = UnityEngine.Mathf.Clamp(value, 0, 100);
-			energyBar.SetProgress(1.0f * _energy / 100);
+			energyBar.SetProgress(_energy / 100);
         }
     }
 

@@ -38,12 +38,12 @@ public class GlobalData : MonoBehaviour {
     public bool IsRate {
         set {
             // Stored as 1 or 0. On reading, any positive value counts as rated.
-            int val = value == true ? 1 : 0;
+            int val = value ? 1 : 0;
             PlayerPrefs.SetInt("isRate", val);
         }
         get {
             int val = PlayerPrefs.GetInt("isRate", 0);
-            return val <= 0 ? false : true;
+            return val > 0;
         }
     }
 
@@ -95,7 +95,6 @@ public class GlobalData : MonoBehaviour {
     
     //GET记录---------------------------------------
     public int GetSingleRecord(SingleType type) {
-        int record = 0;
         string key = string.Empty;
         switch(type) {
             case SingleType.CHALLENGE:
@@ -117,8 +116,7 @@ public class GlobalData : MonoBehaviour {
                 key = "SR_ThreePoint";
                 break;
         }
-        record = PlayerPrefs.GetInt(key,0);
-        return record;
+        return PlayerPrefs.GetInt(key,0);
     }
     
     //update SingleRecordFlush--------------------

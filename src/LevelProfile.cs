@@ -23,8 +23,7 @@ public class LevelProfile{
 	/// marks the copy.
 	/// </summary>
 	public LevelProfile GetClone(){
-		LevelProfile ins = new LevelProfile();
-		ins = (LevelProfile)MemberwiseClone();
+		LevelProfile ins = (LevelProfile)MemberwiseClone();
 		ins.levelId = -1;
 		return ins;
 	}

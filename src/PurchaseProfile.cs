@@ -13,8 +13,6 @@ public class PurchaseProfile
 
     public PurchaseProfile GetClone()
     {
-        PurchaseProfile profile = new PurchaseProfile();
-        profile = (PurchaseProfile)this.MemberwiseClone();
-        return profile;
+        return (PurchaseProfile)this.MemberwiseClone();
     }
 }

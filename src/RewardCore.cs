@@ -52,8 +52,7 @@ public class RewardCore : MonoBehaviour
     public bool isGetAllTodayReward() {
         // True only when both limits are reached. With the defaults, 3 coin videos and 0 cash
         // videos still leaves the entry shown.
-        bool isAllGeted = CashVideoTimes >= cashVideoMaxTimes && CoinVideoTimes >= coinVideoMaxTimes;
-        return isAllGeted;
+        return CashVideoTimes >= cashVideoMaxTimes && CoinVideoTimes >= coinVideoMaxTimes;
     }
 
     /// <summary>

@@ -28,9 +28,8 @@ public class TaskProfile
 
     public TaskProfile GetClone()
     {
-        TaskProfile p = new TaskProfile();
         // MemberwiseClone is a shallow copy. A taskID of -1 marks the copy as not yet submitted.
-        p = (TaskProfile)MemberwiseClone();
+        TaskProfile p = (TaskProfile)MemberwiseClone();
         p.taskID = -1;
         return p;
     }
