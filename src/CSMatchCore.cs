@@ -287,18 +287,18 @@ public class CSMatchCore : MonoBehaviour {
     /// final, since both finalists come from groups already decided.
     /// </summary>
     public void DoAI() {
-        CSMatchGroup comp = MyselfGroup();
+        CSMatchGroup myGroup = MyselfGroup();
 
         if ( _status == CSStatus.QUARTERFINAL ) {
             foreach ( var g in _quarterfinalGroups ) {
-                if ( g != comp ) {
+                if ( g != myGroup ) {
                     DoAI( g );
                 }
             }
         }
         else if ( _status == CSStatus.SEMIFINAL ) {
             foreach ( var g in _semifinalGroups ) {
-                if ( g != comp ) {
+                if ( g != myGroup ) {
                     DoAI( g );
                 }
             }

@@ -62,17 +62,17 @@ public class CSScenePageManager : MonoBehaviour
 			GameObject page = Instantiate(defPage);
 			list.Add(page);
 
-			int a  = GlobalData.share.GetTouramentEntryFee(i);
-			int b = GlobalData.share.GetTouramentPrize(i);
+			int fee  = GlobalData.share.GetTouramentEntryFee(i);
+			int prize = GlobalData.share.GetTouramentPrize(i);
 			// The card's third value is a random number in 100 to 1999, drawn fresh for each card
 			// on every Start.
-			int c = UnityEngine.Random.Range(100, 2000);
+			int online = UnityEngine.Random.Range(100, 2000);
 			// This page passes an empty description, so GetDesc below is not used for tournament
 			// cards.
-			string d = string.Empty;
+			string desc = string.Empty;
 			
 			ScenePage sp = page.GetComponent<ScenePage>();
-			sp.InitPage(i, a, b, c, d);
+			sp.InitPage(i, fee, prize, online, desc);
 			sp.AddClickListener(SelectScene);	
 		}
 		//初始化Page

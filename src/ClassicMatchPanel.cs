@@ -121,7 +121,7 @@ public class ClassicMatchPanel : MonoBehaviour {
 	{
 		// Each fee drains in about 36 steps and the pot fills in about 44, every 0.05 s; for
 		// example a fee of 720 drops 20 per step.
-		int entryFee = GlobalData.share.GetClassicEntryFee (_index - 1) / 36;
+		int feeStep = GlobalData.share.GetClassicEntryFee (_index - 1) / 36;
 		int prizeCount = GlobalData.share.GetClassicPrize (_index - 1);
 		int injectCount = prizeCount / 44;
 
@@ -129,8 +129,8 @@ public class ClassicMatchPanel : MonoBehaviour {
 		// is under 44 the step is 0 and the pot never fills.
 		while (PlayerFee != 0 || CompetitorFee != 0 || PrizeCount != prizeCount )
 		{
-			PlayerFee -= entryFee;
-			CompetitorFee -= entryFee;
+			PlayerFee -= feeStep;
+			CompetitorFee -= feeStep;
 			PrizeCount = Mathf.Clamp(PrizeCount + injectCount, 0, prizeCount);
 			yield return new WaitForSeconds (0.05f);
 		}

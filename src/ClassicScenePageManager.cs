@@ -53,14 +53,14 @@ public class ClassicScenePageManager : MonoBehaviour
 			GameObject page = Instantiate(defPage);
 			list.Add(page);
 
-			int a  = GlobalData.share.GetClassicEntryFee(i);
-			int b = GlobalData.share.GetClassicPrize(i);
+			int fee  = GlobalData.share.GetClassicEntryFee(i);
+			int prize = GlobalData.share.GetClassicPrize(i);
 			// The online count shown on each card is random in 100 to 1999.
-			int c = UnityEngine.Random.Range(100, 2000);
-			string d = GetDesc(i);
+			int online = UnityEngine.Random.Range(100, 2000);
+			string desc = GetDesc(i);
 			
 			ScenePage sp = page.GetComponent<ScenePage>();
-			sp.InitPage(i, a, b, c, d);
+			sp.InitPage(i, fee, prize, online, desc);
 			sp.AddClickListener(SelectScene);
 
 			
@@ -114,8 +114,7 @@ public class ClassicScenePageManager : MonoBehaviour
 		// The description quotes the mode's game time in seconds, for example 60 gives "...in 60
 		// seconds wins."
 		int time  = GlobalData.share.GetClassicGameTime(index);
-		string desc = string.Concat("Player who scores the most points in ", time.ToString(), " seconds wins."); 
-		return desc;
+		return string.Concat("Player who scores the most points in ", time.ToString(), " seconds wins.");
 	}
 
 }

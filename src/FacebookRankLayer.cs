@@ -18,15 +18,15 @@ public class FacebookRankLayer : MonoBehaviour {
 		ArrayList rankdata = GameSDKManager.share.GetFacebookRankList ();
 		rankdata.Sort (new UserComparer());
 		for (int i = 0; i < rankdata.Count; i++) {
-			FacebookUserInfo obj = (FacebookUserInfo)rankdata [i];
+			FacebookUserInfo user = (FacebookUserInfo)rankdata [i];
 			FacebookRankItem item = Instantiate (itemPrefab).GetComponent<FacebookRankItem> ();
 			item.transform.parent = content.transform;
 			item.transform.localPosition = Vector3.zero;
 			item.transform.localScale = Vector3.one;
 			item.SetRanking (i);
-			item.SetName(obj.name);
-			item.SetScore (obj.score);
-			item.downloadPicture (obj.imageSource);
+			item.SetName(user.name);
+			item.SetScore (user.score);
+			item.downloadPicture (user.imageSource);
 		}
 	}
 

@@ -77,10 +77,10 @@ public class GameBMGController : MonoBehaviour {
 	private IEnumerator VolumeTimer(float to) {
 		// The sign picks the fade direction. At exactly zero it takes the rising branch, and the
 		// clamp then sets the volume straight to the target.
-		float currentV = audioSource.volume - to;
+		float volumeDiff = audioSource.volume - to;
 		while(true) {
 			yield return new WaitForSeconds(Time.deltaTime);
-			if(currentV>0){
+			if(volumeDiff>0){
 				// Each step moves the volume by one frame's deltaTime, so a fade from 0.2 to 1
 				// takes roughly 0.8 seconds or longer.
 				audioSource.volume -= Time.deltaTime;

@@ -31,23 +31,23 @@ public class GameManager : MonoBehaviour {
 
     void ResetVideoTimes()
     {
-        DateTime today = DateTime.Today;
+        DateTime nextReset = DateTime.Today;
 
         string t_str = PlayerPrefs.GetString("Video_Tomorrow", string.Empty);
         if (t_str != string.Empty)
         {
-            today = Convert.ToDateTime(t_str);
+            nextReset = Convert.ToDateTime(t_str);
         }
 
-        DateTime dt2 = DateTime.Today;
+        DateTime today = DateTime.Today;
 
-        TimeSpan ts = dt2 - today;
+        TimeSpan ts = today - nextReset;
         int totalSeconds = (int)ts.TotalSeconds;
         if (totalSeconds >= 0)
         {
             PlayerPrefs.SetInt("CoinVideoTimes", 0);
 			PlayerPrefs.SetInt("CashVideoTimes", 0);
-            PlayerPrefs.SetString("Video_Tomorrow", dt2.AddDays(1).ToString());
+            PlayerPrefs.SetString("Video_Tomorrow", today.AddDays(1).ToString());
         }
     }
 }

@@ -42,15 +42,15 @@ public class HoopCore : MonoBehaviour {
         this.HideBonus();
     }
 
-    public void SetPercent(int p1, int p2, int p3)
+    public void SetPercent(int scorePercent, int ballPercent, int timePercent)
     {
-        _scorePercent = p1;
-        _ballPercent = p2;
-        _timePercent = p3;
+        _scorePercent = scorePercent;
+        _ballPercent = ballPercent;
+        _timePercent = timePercent;
 
         // The score share is split evenly across the three score tiers, e.g. 30 gives 10 each;
         // the remainder of the division goes to the first tier, so no share is lost.
-        _probs = new int[] { p1 / 3 + p1 % 3, p1 / 3, p1 / 3, p2, p3 };
+        _probs = new int[] { scorePercent / 3 + scorePercent % 3, scorePercent / 3, scorePercent / 3, ballPercent, timePercent };
     }
     public void SetPercent(int[] probs)
     {
@@ -80,11 +80,11 @@ public class HoopCore : MonoBehaviour {
             // Slot i wins when the roll falls in its cumulative band (previous total, running
             // total]. If all probabilities sum below the roll, no slot matches and the previous
             // type, value and sprite stay, with color index 0.
-            bool flag = randNumber > lastProb - _probs[i] && randNumber <= lastProb;
+            bool inBand = randNumber > lastProb - _probs[i] && randNumber <= lastProb;
             switch (i)
             {
                 case 0:
-                    if (flag)
+                    if (inBand)
                     {
                         _bonusType = HoopBonusType.SCORE;
                         color_index = 0;
@@ -95,7 +95,7 @@ public class HoopCore : MonoBehaviour {
                     }
                     break;
                 case 1:
-                    if (flag)
+                    if (inBand)
                     {
                         _bonusType = HoopBonusType.SCORE;
                         color_index = 1;
@@ -104,7 +104,7 @@ public class HoopCore : MonoBehaviour {
                     }
                     break;
                 case 2:
-                    if (flag)
+                    if (inBand)
                     {
                         _bonusType = HoopBonusType.SCORE;
                         color_index = 2;
@@ -113,7 +113,7 @@ public class HoopCore : MonoBehaviour {
                     }
                     break;
                 case 3:
-                    if (flag)
+                    if (inBand)
                     {
                         _bonusType = HoopBonusType.BALL;
                         color_index = 1;
@@ -122,7 +122,7 @@ public class HoopCore : MonoBehaviour {
                     }
                     break;
                 case 4:
-                    if (flag)
+                    if (inBand)
                     {
                         _bonusType = HoopBonusType.TIME;
                         color_index = 0;

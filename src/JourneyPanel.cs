@@ -38,21 +38,21 @@ public class JourneyPanel : MonoBehaviour
         int pageCount = (levelCount / 29) + ((levelCount % 29 == 0) ? 0 : 1);
         for (int i = 1; i <= pageCount; i++)
         {
-            GameObject prefab = null;
+            GameObject page = null;
             // Odd pages use the first prefab and even pages the second.
             if (i % 2 == 1)
             {
-                prefab = Instantiate(pagePrefab1);
+                page = Instantiate(pagePrefab1);
             }
             else
             {
-                prefab = Instantiate(pagePrefab2);
+                page = Instantiate(pagePrefab2);
             }
-            prefab.transform.SetParent(pageContent);
-            prefab.transform.localScale = Vector3.one;
-            prefab.transform.localPosition = Vector3.zero;
+            page.transform.SetParent(pageContent);
+            page.transform.localScale = Vector3.one;
+            page.transform.localPosition = Vector3.zero;
             // Each new page goes to sibling index 1, so later pages sit before earlier ones.
-            prefab.transform.SetSiblingIndex(1);
+            page.transform.SetSiblingIndex(1);
 
             int t;
             if (i * 29 <= levelCount)
@@ -66,7 +66,7 @@ public class JourneyPanel : MonoBehaviour
                 t = levelCount % 29;
             }
 
-            LevelPage lp = prefab.GetComponent<LevelPage>();
+            LevelPage lp = page.GetComponent<LevelPage>();
             // Init registers the buttons through SetLevel, so _levelButtonList is filled only
             // after this loop.
             lp.Init(i, t);

@@ -22,8 +22,8 @@ public class LevelPage : MonoBehaviour
     {
         _pageId = id;  
         // Extra stages are dropped when the page has fewer buttons.
-        int actorCount = Mathf.Clamp(levelCount, 0, _buttons.Length);
-        for(int i = 0; i < actorCount; i++)
+        int shownCount = Mathf.Clamp(levelCount, 0, _buttons.Length);
+        for(int i = 0; i < shownCount; i++)
         {
             // One-based stage number. Example: page 2, slot 0 is stage 30.
             int lv = (_pageId - 1) * 29 + (i + 1);

@@ -115,16 +115,16 @@ public class MainCameraCore : MonoBehaviour {
             return;
         }
 
-        Vector3 v3 = _touchCurPos - _touchBeginPos;
+        Vector3 drag = _touchCurPos - _touchBeginPos;
         // Drag is measured in screen fractions; upward drag is clamped to -0.2..0.4, so vertical
         // tilt stays within -0.2 to 0.4 of _verticalDeg.
-        v3 = new Vector3(v3.x / Screen.width, v3.y / Screen.height, v3.z);
-        v3.y = Mathf.Clamp(v3.y, -0.2f, 0.4f);
+        drag = new Vector3(drag.x / Screen.width, drag.y / Screen.height, drag.z);
+        drag.y = Mathf.Clamp(drag.y, -0.2f, 0.4f);
 
         // Rotation is relative to the start rotation, not the current one, so a held drag
         // converges instead of accumulating.
-        Quaternion rotation1 = Quaternion.Euler(_startRotation.eulerAngles + new Vector3(-v3.y * _verticalDeg, v3.x * _horizantalDeg, 0));
-        transform.rotation = Quaternion.Slerp(transform.rotation, rotation1, damping * Time.deltaTime);
+        Quaternion targetRotation = Quaternion.Euler(_startRotation.eulerAngles + new Vector3(-drag.y * _verticalDeg, drag.x * _horizantalDeg, 0));
+        transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, damping * Time.deltaTime);
     }
 
     public void SmoothMove()
@@ -169,11 +169,11 @@ public class MainCameraCore : MonoBehaviour {
 
         // All three axes follow the same timing curve; height is additionally shaped by _movePath,
         // so the camera arcs while closing on the ring.
-        float offset_v = Mathf.Lerp(0, d.x, _curve.Evaluate(_dt));
-        float depth = Mathf.Lerp(0, d.y, _movePath.Evaluate(_curve.Evaluate(_dt)));
+        float offset_x = Mathf.Lerp(0, d.x, _curve.Evaluate(_dt));
+        float offset_y = Mathf.Lerp(0, d.y, _movePath.Evaluate(_curve.Evaluate(_dt)));
         float offset_z = Mathf.Lerp(0, d.z, _curve.Evaluate(_dt));
 
-        transform.position = _startPos + new Vector3(offset_v, depth, offset_z);
+        transform.position = _startPos + new Vector3(offset_x, offset_y, offset_z);
     }
 
     public void Shake()
@@ -247,10 +247,10 @@ public class MainCameraCore : MonoBehaviour {
         Vector3 local_pos = _ball.localPosition;
         // Only the ball's local z is kept, so the camera sits on the parent's centre line plus
         // _deltaPos.
-        Vector3 v3 = new Vector3(0.0f, 0.0f, local_pos.z);
-        Vector3 v4 = v3 + _deltaPos;
-        Vector3 v5 = _ball.parent.TransformPoint(v4);
-        OnCameraPosChange(v5);
+        Vector3 centreLinePos = new Vector3(0.0f, 0.0f, local_pos.z);
+        Vector3 localCameraPos = centreLinePos + _deltaPos;
+        Vector3 cameraPos = _ball.parent.TransformPoint(localCameraPos);
+        OnCameraPosChange(cameraPos);
 
         MainCameraCore.share.reset();
     }

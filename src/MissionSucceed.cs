@@ -95,8 +95,8 @@ public class MissionSucceed : MonoBehaviour
         // Pays gameReward extra multiples of the bonus on top of the one already granted, which is
         // why the toast shows gameReward + 1: a bonus of 100 with gameReward 2 adds 200 and reads
         // "3 times".
-        int coinBonus = bonus * Adunion4Unity.gameReward;
-        GlobalData.share.AddUserMoney(_level.bonusType == LevelBonusType.Cash ? MoneyType.Cash : MoneyType.Coin, coinBonus);
+        int extraBonus = bonus * Adunion4Unity.gameReward;
+        GlobalData.share.AddUserMoney(_level.bonusType == LevelBonusType.Cash ? MoneyType.Cash : MoneyType.Coin, extraBonus);
         Adunion4Unity.Instance.Toast ("Congratualtion! Get " + (Adunion4Unity.gameReward + 1) + " times reward!");
 	}
 }

@@ -91,12 +91,12 @@ public class MultiModelController : GameController {
 	protected void Start() {
 		base.Start();
 
-		GameObject obj = Instantiate(Resources.Load("Prefabs/Player", typeof(GameObject))) as GameObject;
-		_player.shootor = obj.GetComponent<ShootBase>();
+		GameObject playerObj = Instantiate(Resources.Load("Prefabs/Player", typeof(GameObject))) as GameObject;
+		_player.shootor = playerObj.GetComponent<ShootBase>();
 		_player.shootor.transform.position = HoopCore.share.PlayerPosition;
 
-		GameObject obj_2 = Instantiate(Resources.Load("Prefabs/Competitor", typeof(GameObject))) as GameObject;
-		_competitor.shootor = obj_2.GetComponent<ShootBase>();
+		GameObject competitorObj = Instantiate(Resources.Load("Prefabs/Competitor", typeof(GameObject))) as GameObject;
+		_competitor.shootor = competitorObj.GetComponent<ShootBase>();
 		_competitor.shootor.transform.position = HoopCore.share.PlayerPosition;
 
 		_player.InitBall();

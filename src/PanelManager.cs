@@ -67,8 +67,8 @@ public class PanelManager : MonoBehaviour
             m_Open.SetBool(m_OpenParameterId, true);
         }
 
-        GameObject go2 = FindFirstEnabledSelectable(anim.gameObject);
-        SetSelected(go2);
+        GameObject firstSelectable = FindFirstEnabledSelectable(anim.gameObject);
+        SetSelected(firstSelectable);
     }
 
     public void OpenSubPanel(Animator anim)

@@ -76,9 +76,9 @@ public class ScenePage : MonoBehaviour, IPointerClickHandler
 	{
 		// This looks the canvas up by name, while the managers use the "Canvas" tag; both have to
 		// match the scene.
-		GameObject _gameObj = GameObject.Find ("Canvas");
-		menuMgr = _gameObj.transform.Find("MenuManager").gameObject.GetComponent<PanelManager>();
-		matchPage = _gameObj.transform.Find("Classic_Match").gameObject.GetComponent<Animator>();
+		GameObject canvas = GameObject.Find ("Canvas");
+		menuMgr = canvas.transform.Find("MenuManager").gameObject.GetComponent<PanelManager>();
+		matchPage = canvas.transform.Find("Classic_Match").gameObject.GetComponent<Animator>();
 	}
 
 	/// <summary>

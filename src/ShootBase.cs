@@ -144,9 +144,9 @@ public class ShootBase : MonoBehaviour
 
     protected void OnCollisionStay(Collision other) {
         if (other.gameObject.name == "PlayZone") {
-            float num = Mathf.Abs(_ballRigidbody.velocity.magnitude);
+            float speed = _ballRigidbody.velocity.magnitude;
             // A ball nearly at rest on the play zone counts as a miss.
-            if (num < 0.05f) {
+            if (speed < 0.05f) {
                 _isShooting = false;
                 _currentBall.SetDropDown();
                 OnFail();
@@ -240,7 +240,7 @@ public class ShootBase : MonoBehaviour
     /// exactly one.
     /// </summary>
     protected void addBall(){
-        GameObject ball = Instantiate (_ballPrefab) as GameObject;
+        GameObject ball = Instantiate (_ballPrefab);
         ball.SetActive (false);
         ball.transform.parent = this.transform;
         _balls.Add (ball);

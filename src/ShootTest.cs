@@ -164,14 +164,14 @@ public class ShootTest : ShootBase
 
             // Atan2(z, x) measures from the x axis, and 90 minus it measures from forward z. A
             // point straight ahead (x 0, z 1) gives 0°; a point to the right (x 1, z 0) gives 90°.
-            float euler1 = 90.0f - Mathf.Atan2(nDir.z, nDir.x) * Mathf.Rad2Deg;
+            float yaw = 90.0f - Mathf.Atan2(nDir.z, nDir.x) * Mathf.Rad2Deg;
 
             // dir is in the ball's own space, so the current yaw is added to get the full local
             // yaw.
-            euler1 += _currentBall.transform.localRotation.eulerAngles.y;
+            yaw += _currentBall.transform.localRotation.eulerAngles.y;
 
             // Pitch uses the unclamped swipe, unlike the height offset above.
-            Quaternion targetQuaternion = Quaternion.Euler(new Vector3(-moveHPos * _rotateVerticalDeg, euler1, 0));
+            Quaternion targetQuaternion = Quaternion.Euler(new Vector3(-moveHPos * _rotateVerticalDeg, yaw, 0));
             _currentBall.transform.localRotation = Quaternion.Slerp(_currentBall.transform.localRotation, targetQuaternion, damping * Time.deltaTime);
         }
     }
@@ -296,14 +296,14 @@ public class ShootTest : ShootBase
 
     public override void ResetPos()
     {
-        ShootPoint pos1 = default(ShootPoint);
+        ShootPoint pos = default(ShootPoint);
         // Integer Range excludes the max, so the angle runs from -70 to 69.
-        pos1.angle = UnityEngine.Random.Range(-70, 70);
-        pos1.z = UnityEngine.Random.Range(_distanceMinZ, _distanceMaxZ);
+        pos.angle = UnityEngine.Random.Range(-70, 70);
+        pos.z = UnityEngine.Random.Range(_distanceMinZ, _distanceMaxZ);
 
-        pos1.z = Mathf.Clamp(pos1.z, 2f, 6.8f);
+        pos.z = Mathf.Clamp(pos.z, 2f, 6.8f);
 
-        ResetPos(pos1);
+        ResetPos(pos);
     }
 
     public override void ResetPos(ShootPoint pos)
@@ -332,9 +332,9 @@ public class ShootTest : ShootBase
 
         // The camera sits pos.z behind the shooter's origin plus the fixed offset, in the
         // shooter's local space.
-        Vector3 pos1 = new Vector3(0, 0, -pos.z);
+        Vector3 backOffset = new Vector3(0, 0, -pos.z);
 
-        Vector3 cameraPos = pos1 + _cameraDeltaPos;
+        Vector3 cameraPos = backOffset + _cameraDeltaPos;
 
         Vector3 dPos = base.transform.TransformPoint(cameraPos);
 
@@ -348,7 +348,7 @@ public class ShootTest : ShootBase
     //重置篮球
     private void ResetBall()
     {
-        Vector3 z = base.transform.InverseTransformPoint(_shootPoint);
+        Vector3 localShootPoint = base.transform.InverseTransformPoint(_shootPoint);
 
         _ballRigidbody.isKinematic = true;
 
@@ -358,7 +358,7 @@ public class ShootTest : ShootBase
         _currentBall.transform.localEulerAngles = Vector3.zero;
         // The ball appears 0.5 below the shoot point and rises into place. It becomes ready only
         // when the tween completes.
-        _currentBall.transform.localPosition = new Vector3(z.x, -0.5F, z.z);
+        _currentBall.transform.localPosition = new Vector3(localShootPoint.x, -0.5F, localShootPoint.z);
 
         _currentBall.gameObject.SetActive(true);
 

@@ -118,20 +118,20 @@ public class ShopPanel : MonoBehaviour {
     /// half-width, each falling for 0.3 to 0.8 seconds and destroyed when its tween ends.
     /// </summary>
     System.Collections.IEnumerator RecharSuccess( GameObject prefab ) {
-        const int num = 50;
+        const int iconCount = 50;
         // Integer division before the float conversion, so a 1081-pixel-wide screen gives 540, not
         // 540.5.
-        float width = Screen.width / 2;
-        float height = Screen.height / 2;
+        float halfWidth = Screen.width / 2;
+        float halfHeight = Screen.height / 2;
 
-        for ( int i = 0; i < num; i++ ) {
+        for ( int i = 0; i < iconCount; i++ ) {
 
             GameObject imgAward = Instantiate( prefab );
             imgAward.transform.SetParent( transform, false );
 
-            float posX = Random.Range( -width, width );
+            float posX = Random.Range( -halfWidth, halfWidth );
 
-            imgAward.transform.localPosition = new Vector3( posX, height, 0 );
+            imgAward.transform.localPosition = new Vector3( posX, halfHeight, 0 );
 
             float time = Random.Range( 0.3f, 0.8f );
 

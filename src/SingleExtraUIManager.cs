@@ -145,8 +145,8 @@ public class SingleExtraUIManager : MonoBehaviour
     /// </summary>
     public void VideoCallback_Extra()
     {
-        int useBall = GameController.share._gameModel != GameModel.TIME ? _extraBall : _extraTime;
-        GameController.share.Relive(useBall, true);
+        int extra = GameController.share._gameModel != GameModel.TIME ? _extraBall : _extraTime;
+        GameController.share.Relive(extra, true);
     }
 
     

@@ -303,7 +303,7 @@ public class SingleModelController : GameController
 			return;
 		}
 
-		GameObject levelStart = Instantiate(_levelStartPanelPrefab) as GameObject;
+		GameObject levelStart = Instantiate(_levelStartPanelPrefab);
 		levelStart.transform.SetParent(_canvas);
 		levelStart.transform.SetAsLastSibling();
 
@@ -703,18 +703,18 @@ public class SingleModelController : GameController
 
 		#region 输入判定
 		// 记录分别根据不同类型以记录分数，传入显示面板进行显示，将会一直刷新操作
-		int trueTarget = 0;
+		int progress = 0;
 		switch (type)
 		{
 		case LevelTargetType.ScoreAtLeast:
-			trueTarget = _player.Score;
+			progress = _player.Score;
 			if (_player.Score >= target)
 			{
 				LevelFinished();
 			}
 			break;
 		case LevelTargetType.ScoreExactly:
-			trueTarget = _player.Score;
+			progress = _player.Score;
 			if (_player.Score== target)
 			{
 				LevelFinished();
@@ -725,77 +725,77 @@ public class SingleModelController : GameController
 			}
 			break;
 		case LevelTargetType.Bonus:
-			trueTarget = _player.HoopBonusCount;
+			progress = _player.HoopBonusCount;
 			if (_player.HoopBonusCount >= target)
 			{
 				LevelFinished();
 			}
 			break;
 		case LevelTargetType.Bonus_2P:
-			trueTarget = _player.hoopBonus[0];
+			progress = _player.hoopBonus[0];
 			if (_player.hoopBonus[0] >= target)
 			{
 				LevelFinished();
 			}
 			break;
 		case LevelTargetType.Bonus_4P:
-			trueTarget = _player.hoopBonus[1];
+			progress = _player.hoopBonus[1];
 			if (_player.hoopBonus[1] >= target)
 			{
 				LevelFinished();
 			}
 			break;
 		case LevelTargetType.Bonus_6P:
-			trueTarget = _player.hoopBonus[2];
+			progress = _player.hoopBonus[2];
 			if (_player.hoopBonus[2] >= target)
 			{
 				LevelFinished();
 			}
 			break;
 		case LevelTargetType.Bonus_Ball:
-			trueTarget = _player.hoopBonus[3];
+			progress = _player.hoopBonus[3];
 			if (_player.hoopBonus[3] >= target)
 			{
 				LevelFinished();
 			}
 			break;
 		case LevelTargetType.Bonus_Time:
-			trueTarget = _player.hoopBonus[4];
+			progress = _player.hoopBonus[4];
 			if (_player.hoopBonus[4] >= target)
 			{
 				LevelFinished();
 			}
 			break;
 		case LevelTargetType.GoalsAtLeast:
-			trueTarget = _player.Goals;
+			progress = _player.Goals;
 			if (_player.Goals >= target)
 			{
 				LevelFinished();
 			}
 			break;
 		case LevelTargetType.ClearGoalsAtLeast:
-			trueTarget = _player.ClearGoals;
+			progress = _player.ClearGoals;
 			if (_player.ClearGoals >= target)
 			{
 				LevelFinished();
 			}
 			break;
 		case LevelTargetType.HoopGoals:
-			trueTarget = _player.HoopGoals;
+			progress = _player.HoopGoals;
 			if (_player.HoopGoals >= target)
 			{
 				LevelFinished();
 			}
 			break;
 		case LevelTargetType.MaxCombos:
-			trueTarget = _combs;
+			progress = _combs;
 			if (_combs >= target)
 			{
 				LevelFinished();
 			}
 			break;
 		case LevelTargetType.ClearCombos:
-			trueTarget = _player.ClearCombs;
+			progress = _player.ClearCombs;
 			if (_player.ClearCombs >= target)
 			{
 				LevelFinished();
@@ -804,7 +804,7 @@ public class SingleModelController : GameController
 		// For levels, reaching the missed-shot count finishes the level, while tasks treat it as a
 		// failure.
 		case LevelTargetType.FailedShots:
-			trueTarget = _player.Shots - _player.Goals;
+			progress = _player.Shots - _player.Goals;
 			if (_player.Shots - _player.Goals >= target)
 			{
 				LevelFinished();
@@ -813,7 +813,7 @@ public class SingleModelController : GameController
 		}
 		#endregion
 
-        _levelTargetPanel.RefreshTarget(trueTarget);
+        _levelTargetPanel.RefreshTarget(progress);
 	}
 
     /// <summary>
@@ -831,7 +831,7 @@ public class SingleModelController : GameController
 
         // The first clear pays the full bonusCount; repeats pay a tenth with integer division,
         // e.g. 45 gives 4.
-        if (curLevel.Finished == false)
+        if (!curLevel.Finished)
         {
             curLevel.Finished = true;
             levelBonus = curLevel.bonusCount;

@@ -58,9 +58,9 @@ public class TaskPanel : MonoBehaviour {
         if (Task.all.Count > 0)
         {
             int pagerNo = 1;
-            bool mark = true;
+            bool searching = true;
 
-            while (mark)
+            while (searching)
             {
                 int minId = 1 + _itemMax * (pagerNo - 1);
 
@@ -81,7 +81,7 @@ public class TaskPanel : MonoBehaviour {
                 {
                     if (!Task.all[i].GetBonus)
                     {
-                        mark = false;
+                        searching = false;
                         GameObject item = Instantiate(_taskItemPrefab);
                         item.transform.SetParent(_scroll.content);
                         item.transform.localScale = Vector3.one;
@@ -109,12 +109,12 @@ public class TaskPanel : MonoBehaviour {
 
         GameManager.share.singleModeType = _task.singleType;
 
-        int u = (int)_task.singleType;
+        int modeValue = (int)_task.singleType;
 
         GameManager.share.playMode = ControllerMode.Single;
 
         // The mode's enum value, clamped to 1..5, picks a scene S1 to S5.
-        GameManager.share.sceneID = Mathf.Clamp(u, 1, 5);
+        GameManager.share.sceneID = Mathf.Clamp(modeValue, 1, 5);
 
         GameSceneManager.share.Loading("S" + GameManager.share.sceneID);
 
